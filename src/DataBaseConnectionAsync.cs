@@ -1,0 +1,170 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Android.Util;
+using SQLite;
+
+namespace steeldesign
+{
+	public class DataBaseConnectionAsync : SQLiteAsyncConnection
+	{
+		string tag = "SQLiteConnection";
+
+		private Object _synclock = new Object();
+
+		public DataBaseConnectionAsync(string path) : base(path, true)
+		{
+			
+			this.CreateTableAsync<Shape>();
+		}
+
+		public IEnumerable<Shape> QueryAllshapesAsync(string cc, string sectype)
+		{
+			return Table<Shape>().Where(s => s.country_code.Equals(cc)).Where(s => s.shape_type.Equals(sectype)).ToListAsync().Result;
+
+		}
+
+		public List<string> QueryAllShapeListAsync(string cc, string sectype)
+		{
+			var query = Table<Shape>().Where(s => s.country_code.Equals(cc)).Where(s => s.shape_type.Equals(sectype));
+
+			// Sorting happens in memory after the filtered rows are loaded, so only names are
+			// returned, in ascending order.
+			return query.ToListAsync().Result.OrderBy(n => n.shape_name).Select(s => s.shape_name).ToList();
+		}
+
+
+		/// <summary>
+		/// Returns a new empty Shape when nothing matches; if several rows match, the last row's
+		/// values win. Only the name, dimensions and unit are copied.
+		/// </summary>
+		public Shape QuerySectionPropertiesAsync(string cc, string sectype, string shapename)
+		{
+			var list2 = new List<string>();
+
+			var query = Table<Shape>().Where(s => s.country_code.Equals(cc))
+										.Where(s => s.shape_type.Equals(sectype))
+										.Where(s => s.shape_name.Equals(shapename));
+			var keyValues = new Shape();
+			foreach (var kvp in query.ToListAsync().Result)
+			{
+				keyValues.shape_name = kvp.shape_name;
+				keyValues.D = kvp.D;
+				keyValues.Bt = kvp.Bt;
+				keyValues.Bb = kvp.Bb;
+				keyValues.Tt = kvp.Tt;
+				keyValues.Tb = kvp.Tb;
+				keyValues.Tw = kvp.Tw;
+				keyValues.Rr = kvp.Rr;
+				keyValues.unit = kvp.unit;
+			}
+			return keyValues;
+
+		}
+		public async void Addshape(Shape shape)
+		{
+			await InsertAsync(shape);
+
+		}
+
+		public async void DelSecByName(string secname)
+		{
+
+			// A null name deletes nothing.
+			if (secname != null)
+			{
+				var section = Table<Shape>().Where(shapes => shapes.shape_name.Equals(secname));
+				if (section.CountAsync().Result > 0)
+				{
+					var sec = section.ToListAsync().Result;
+					foreach (var x in sec)
+					{
+						await DeleteAsync(x);
+					}
+
+				}
+			}
+		}
+
+		public async void DelUserdefSections()
+		{
+			// Only rows whose country code is "USERDEF" are removed.
+			var sections = Table<Shape>().Where(r => r.country_code.Equals("USERDEF"));
+			foreach (Shape section in sections.ToListAsync().Result)
+			{
+				await DeleteAsync(section);
+
+			}
+
+		}
+
+		/// <summary>
+		/// Matches by name alone, so rows with that name in every country and section type are
+		/// renamed. Rows whose _id is 0 keep the old name.
+		/// </summary>
+		public async void renameshape(string oldName, string newName)
+		{
+			var shape = Table<Shape>().Where(s => s.shape_name.Equals(oldName));
+			if (shape.CountAsync().Result > 0)
+			{
+				var oldshape = shape.ToListAsync().Result;
+				foreach (var x in oldshape)
+				{
+					if (x._id != 0)
+					{
+						x.shape_name = newName;
+						await UpdateAsync(x);
+					}
+
+				}
+			}
+
+		}
+
+		//Insert or Update Shape
+		public async void InsertOrUpdateAsync(Shape shape)
+		{
+
+			// Matches by name alone. Each matching row with a nonzero _id is overwritten with the
+			// same incoming values, and shape._id ends up as the last such row's id.
+			var qresult = Table<Shape>().Where(s => s.shape_name.Equals(shape.shape_name));
+			if (qresult.CountAsync().Result > 0)
+			{
+				var oldshape = qresult.ToListAsync().Result;
+				foreach (var x in oldshape)
+				{
+					if (x._id != 0)
+					{
+						shape._id = x._id;
+						await UpdateAsync(shape);
+					}
+
+				}
+			}
+			else { await InsertAsync(shape); }
+
+		}
+
+
+
+		//Insert or Ignore if Exists
+		public async void InsertOrIgnoreAsync(Shape shape)
+		{
+
+			var qresult = Table<Shape>().Where(s => s.shape_name.Equals(shape.shape_name));
+			// Inserts only when no row of any country or type already uses this name.
+			if (qresult.CountAsync().Result < 1)
+			{
+				await InsertAsync(shape);
+			}
+
+
+		}
+
+		public new void Close()
+		{
+			Close();
+		}
+
+	}
+}
