@@ -298,7 +298,7 @@ namespace steeldesign
 
             String txt;
             // SI values are shown as whole numbers. Other units are shown to two decimals.
-            if (_unitType == UnitType.si)
+            if (_unitType == UnitType.SI)
             {
                 txt = length.RoundTo(0);
             }

@@ -9,7 +9,6 @@ using Android.Widget;
 using Android.Views;
 using Android.Util;
 using Android.Views.InputMethods;
-using Android.Database.Sqlite;
 
 using System.Linq;
 

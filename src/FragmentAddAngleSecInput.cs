@@ -1,5 +1,4 @@
 using System;
-using Plugin.CurrentActivity;
 using Android.OS;
 using Android.Text;
 using Android.Views;

@@ -3,7 +3,6 @@ using System;
 using Android.App;
 using Android.Content;
 using Android.OS;
-using Android.Runtime;
 using Android.Support.V7.Preferences;
 using Android.Support.V4.App;
 using Android.Support.V7.Widget;

@@ -8,7 +8,6 @@ using Android.Content;
 using Android.OS;
 using Android.Graphics;
 using Android.Text;
-using Android.Runtime;
 using Android.Views;
 using Android.Widget;
 

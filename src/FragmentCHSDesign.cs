@@ -8,16 +8,13 @@ using Android.Views;
 using Android.Util;
 using Android.Views.InputMethods;
 using Android.Support.V7.Preferences;
-using Plugin.CurrentActivity;
 
 
 
 using System.Collections.Generic;
 using Android.Text;
-using Android.Database.Sqlite;
 using System.Linq;
 using System.IO;
-using Xamarin.InAppBilling;
 using Android.Gms.Ads;
 using SQLite;
 
@@ -25,7 +22,6 @@ using SQLite;
 
 
 using Android.Support.V7.App;
-using Android.Support.V4.View;
 
 namespace steeldesign
 {

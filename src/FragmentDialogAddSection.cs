@@ -109,7 +109,7 @@ namespace steeldesign{
             editor.PutString(GetString(Resource.String.pref_IBeams_AISC), GetString(Resource.String.shape_code_AISC));
             editor.Commit();
 
-            Android.Support.V4.App.Fragment f = Activity.SupportFragmentManager.FindFragmentById(Resource.Id.fragment_container);
+            Android.Support.V4.App.Fragment f = Activity.SupportFragmentManager.FindFragmentById(Resource.Id.content_frame);
             if (f is FragmentPFCDesign)
             {
                 ((FragmentPFCDesign)f).UpdateUI();

@@ -5,11 +5,8 @@ using Android.Views;
 using Android.Widget;
 using Android.Support.V4.App;
 using System.Collections.Generic;
-using Android.Support.V4.View;
-using Android.Support.V4.Content.Res;
 using Android.Graphics;
 using System.IO;
-using Android.Provider;
 using Android.Support.V7.Preferences;
 
 namespace steeldesign

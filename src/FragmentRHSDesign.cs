@@ -7,7 +7,6 @@ using Android.Widget;
 using Android.Text;
 using Android.Support.V7.Preferences;
 using Java.IO;
-using Javax.Xml.Xpath;
 using System.Collections.Generic;
 using Android.Net;
 using Android.Support.V4.App;

@@ -6,7 +6,6 @@ using V7Pref = Android.Support.V7.Preferences;
 using Android.App;
 using Android.Content;
 using Android.OS;
-using Android.Runtime;
 using Android.Views;
 using Android.Widget;
 using Android.Graphics;

@@ -1,3 +1,5 @@
+using System;
+using System.Globalization;
 using Android.Graphics;
 using Android.Util;
 using Android.Support.V4.App;
@@ -57,5 +59,25 @@ namespace steeldesign
 	{
 		SI,
 		Imperial
+	}
+
+	public static class Util
+	{
+		public static void LogInfo(string tag, string msg)
+		{
+			Log.Info(tag, msg);
+		}
+
+		/// <summary>
+		/// The value rounded to digits decimals (midpoints away from zero), without trailing zeros
+		/// and with a '.' decimal point, e.g. r2str(2.50, 3) is "2.5" and r2str(1234.5678, 0) is
+		/// "1235".
+		/// </summary>
+		public static string r2str(double value, int digits)
+		{
+			// Adding 0.0 turns a rounded -0 into 0, so tiny negatives do not print as "-0".
+			double rounded = Math.Round(value, digits, MidpointRounding.AwayFromZero) + 0.0;
+			return rounded.ToString(CultureInfo.InvariantCulture);
+		}
 	}
 }
