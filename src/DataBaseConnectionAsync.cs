@@ -63,7 +63,7 @@ namespace steeldesign
 		}
 		public async void Addshape(Shape shape)
 		{
-			await InsertAsync(shape);
+			InsertAsync(shape).Wait();
 
 		}
 
@@ -79,7 +79,7 @@ namespace steeldesign
 					var sec = section.ToListAsync().Result;
 					foreach (var x in sec)
 					{
-						await DeleteAsync(x);
+						DeleteAsync(x).Wait();
 					}
 
 				}
@@ -92,7 +92,7 @@ namespace steeldesign
 			var sections = Table<Shape>().Where(r => r.country_code.Equals("USERDEF"));
 			foreach (Shape section in sections.ToListAsync().Result)
 			{
-				await DeleteAsync(section);
+				DeleteAsync(section).Wait();
 
 			}
 
@@ -113,7 +113,7 @@ namespace steeldesign
 					if (x._id != 0)
 					{
 						x.shape_name = newName;
-						await UpdateAsync(x);
+						UpdateAsync(x).Wait();
 					}
 
 				}
@@ -136,12 +136,12 @@ namespace steeldesign
 					if (x._id != 0)
 					{
 						shape._id = x._id;
-						await UpdateAsync(shape);
+						UpdateAsync(shape).Wait();
 					}
 
 				}
 			}
-			else { await InsertAsync(shape); }
+			else { InsertAsync(shape).Wait(); }
 
 		}
 
@@ -155,7 +155,7 @@ namespace steeldesign
 			// Inserts only when no row of any country or type already uses this name.
 			if (qresult.CountAsync().Result < 1)
 			{
-				await InsertAsync(shape);
+				InsertAsync(shape).Wait();
 			}
 
 

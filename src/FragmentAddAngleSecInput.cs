@@ -61,7 +61,7 @@ namespace steeldesign
 					ang_shape.Rr = rr.ToString();
 					ang_shape.unit = unit;
 					DataBaseConnectionAsync dbasync = new DataBaseConnectionAsync(((MainActivity)Activity).DbFile.ToString());
-					// The insert is not awaited, so the dialog closes before the write finishes.
+					// The insert finishes before the dialog closes and the screen refreshes.
 					dbasync.InsertOrUpdateAsync(ang_shape);
 
 					((FragmentDialogAddSection)ParentFragment).Dismiss();

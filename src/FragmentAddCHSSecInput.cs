@@ -52,7 +52,7 @@ namespace steeldesign{
                     thisShape.Rr = null;
                     thisShape.unit = unit;
                     var database = new DataBaseConnectionAsync(((MainActivity)Activity).DbFile.ToString());
-                    // The insert is not awaited, so the dialog closes before the write completes.
+                    // The insert finishes before the dialog closes and the screen refreshes.
                     database.InsertOrUpdateAsync(thisShape);
                     // Assumes this fragment is always hosted inside FragmentDialogAddSection.
                     FragmentDialogAddSection parentFrag = (FragmentDialogAddSection)ParentFragment;

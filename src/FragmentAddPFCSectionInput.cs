@@ -65,8 +65,8 @@ namespace steeldesign
 					};
 
 					DataBaseConnectionAsync con = new DataBaseConnectionAsync(((MainActivity)Activity).DbFile.ToString());
-					// The insert is not awaited, so the dialog closes before the row is written
-					// and a failed write is not reported here.
+					// The insert finishes before the dialog closes; a failed write is not reported
+					// here.
 					con.InsertOrUpdateAsync(s);
 					((FragmentDialogAddSection)ParentFragment).Dismiss();
 				}

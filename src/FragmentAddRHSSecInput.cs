@@ -60,7 +60,7 @@ namespace steeldesign
 					};
 
 					DataBaseConnectionAsync con = new DataBaseConnectionAsync(((MainActivity)Activity).DbFile.ToString());
-					// The insert is not awaited, so the dialog closes before the row is written.
+					// The insert finishes before the dialog closes and the screen refreshes.
 					con.InsertOrUpdateAsync(s);
 					((FragmentDialogAddSection)ParentFragment).Dismiss();
 				}

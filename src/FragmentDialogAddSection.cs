@@ -201,8 +201,8 @@ namespace steeldesign{
                     st.Rr = rr.ToString();
                     st.unit = unit;
                     DataBaseConnectionAsync db = new DataBaseConnectionAsync(((MainActivity)Activity).DbFile.ToString());
-                    // The insert runs asynchronously and is not awaited, so dismissing the dialog
-                    // can refresh the UI before the row exists.
+                    // The insert finishes before dismissing the dialog refreshes the UI, so the
+                    // new row is listed.
                     db.InsertOrUpdateAsync(st);
                     ((FragmentDialogAddSection)ParentFragment).Dismiss();
                 }else {
