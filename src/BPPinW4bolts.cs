@@ -24,7 +24,7 @@ namespace steeldesign
             y = new MyDouble(Math.Sqrt((bfc1.v - dh.v) / 2 * bfc1.v), Unit.mm);
             // Half the distance left over by the flanges and the bolt pitch, used as the limit on
             // the yield lines between the two bolt rows.
-            ab = new MyDouble((d.v - (2 * tf.v - sp.v)) / 2, Unit.mm);
+            ab = new MyDouble((d.v - 2 * tf.v - sp.v) / 2, Unit.mm);
             yc = new MyDouble(Math.Min(ab.v, y.v), Unit.mm);
             yd = new MyDouble(Math.Min(ab.v, Math.Sqrt((bfc1.v - dh.v) / 2 * s.v)), Unit.mm);
 

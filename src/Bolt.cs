@@ -159,7 +159,7 @@ namespace steeldesign{
         /// </summary>
         public static MyDouble GetMinimumPitch (MyDouble db){
             MyDouble MinPitch;
-            // The comparison reads the raw value as millimetres, whatever unit db carries.
+            // db.v is in millimetres, whatever unit db carries.
             if (db.v > 25.4) {
                 MinPitch = new MyDouble (db.v + 0.75 * 25.4, Unit.mm);
             } else{

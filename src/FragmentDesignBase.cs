@@ -294,9 +294,8 @@ namespace steeldesign
 
         protected void GetMsg(MyDouble cc)
         {
-            // The lower bound is two edge distances plus the web thickness. The upper check adds a
-            // bare 25 to raw values but replaces msg with bf plus 1 inch converted to
-            // mySecDimUnit.
+            // The lower bound is two edge distances plus the web thickness. The upper check allows
+            // bf plus 25 mm but replaces msg with bf plus 1 inch converted to mySecDimUnit.
             if (msg.v < 2 * cc.v + mtw.v)
             {
                 msg = new MyDouble(2 * cc.dblUnit(mySecDimUnit) + mtw.dblUnit(mySecDimUnit), mySecDimUnit);
