@@ -209,10 +209,10 @@ namespace steeldesign
 
             canvas.DrawLines(dimplotm, mpaint);
             string strlength;
-            if(this._unitype == UnitType.SI)
+            if(this._unitype == UnitType.Imperial)
             { 
 
-                // SI lengths (mm) are shown rounded to whole numbers, and other units to 2 decimals.
+                // Imperial lengths are shown rounded to whole numbers, and other units to 2 decimals.
                 strlength = length.RoundTo (0);
             }
             else
