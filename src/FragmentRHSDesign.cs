@@ -415,10 +415,7 @@ namespace steeldesign
             string phi = "Φ";
             if (getDesignForces() && mDesignSec != null)
             {
-                // Both unbraced-length slots receive the major-axis value, so the minor-axis
-                // length entered by the user is not used in the ratio; the report below still
-                // prints both.
-                double ratio = mDesignSec.designratio(myPu.v, myMuxx.v, myMuyy.v, myLbxx.v, myLbxx.v, myLs.v, myTslot.v);
+                double ratio = mDesignSec.designratio(myPu.v, myMuxx.v, myMuyy.v, myLbxx.v, myLbyy.v, myLs.v, myTslot.v);
 
                 TextView tvratio = fview.FindViewById<TextView>(Resource.Id.show_ratio);
                 string passorfail;
