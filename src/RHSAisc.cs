@@ -138,8 +138,8 @@ namespace steeldesign
             c = 1 - (Du / Ls);
 
             // Yielding (0.9) and net fracture (0.75) are compared, and the smaller governs. The
-            // net area removes one slot width tslot times t.
-            return Math.Min((Ag.v * 0.9 * mFy), (0.75 * mFu * c * (Ag.v - (tslot * t.v))));
+            // net area removes the slot width tslot times t from each of the two slotted walls.
+            return Math.Min((Ag.v * 0.9 * mFy), (0.75 * mFu * c * (Ag.v - (2 * tslot * t.v))));
         }
 
         public double phiPntGross(double Fy, double Fu)
@@ -353,7 +353,6 @@ namespace steeldesign
                         double width_of_flat_flange_effective =
                             Math.Min(w, 1.92 * t.v * root_EFY * (1 - (0.38 / t_dw * root_EFY)));    //A2 12.7(1) & A2 12.7(2) 
                         double yc = reducedCentroid(width_of_flat_flange_effective, B.v, H.v);
-                        double xc = reducedCentroid(width_of_flat_flange_effective, H.v, B.v);
                         double I_flat = width_of_flat_flange_effective * Math.Pow(t.v, 3) / 12 +
                                         width_of_flat_flange_effective * t.v * Math.Pow(yc - t.v / 2, 2);
                         double I_walls = t.v * Math.Pow(l, 3) / 6 +
@@ -361,7 +360,7 @@ namespace steeldesign
                                          w * Math.Pow(t.v, 3) / 12 +
                                          t.v * w * Math.Pow(yc - B.v + t.v / 2, 2);
                         double I_corners_outer = Math.PI * (rr * rr) *
-                                                 (Math.Pow(yc - xc + B.v / 2 - rr + cornerCentroid(rr), 2) +
+                                                 (Math.Pow(yc - rr + cornerCentroid(rr), 2) +
                                                   Math.Pow(yc + rr - B.v - cornerCentroid(rr), 2)) / 2;
                         double I_corners_inner = Math.PI * rr_in * rr_in *
                                                  (Math.Pow(yc - rr + cornerCentroid(rr_in), 2) +
@@ -434,7 +433,7 @@ namespace steeldesign
                                          l * Math.Pow(t.v, 3) / 12 +
                                          t.v * l * Math.Pow(yc - H.v + t.v / 2, 2);
                         double I_corners_outer = Math.PI * (rr * rr) *
-                                                 (Math.Pow(yc - B.v / 2 + rr - cornerCentroid(rr), 2) +
+                                                 (Math.Pow(yc - rr + cornerCentroid(rr), 2) +
                                                   Math.Pow(yc + rr - H.v - cornerCentroid(rr), 2)) / 2;
                         double I_corners_inner = Math.PI * rr_in * rr_in *
                                                  (Math.Pow(yc - rr + cornerCentroid(rr_in), 2) +
