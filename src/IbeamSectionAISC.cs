@@ -96,16 +96,16 @@ namespace steeldesign
             hc = h;
 
             // The constant equals 1 - pi/4, the area one fillet adds. Across four fillets that
-            // gives 4·rr²·(1-pi/4), here written as rr²·0.2146 after the 4 is folded in.
-            A = new MyDouble(bf.v * tf.v * 2 + tw.v * (d.v - tf.v * 2) + (Math.Pow(rr.v, 2)) * 0.2146018366025517, Unit.mm2);
+            // gives 4·rr²·(1-pi/4).
+            A = new MyDouble(bf.v * tf.v * 2 + tw.v * (d.v - tf.v * 2) + 4 * (Math.Pow(rr.v, 2)) * 0.2146018366025517, Unit.mm2);
             Ix = new MyDouble((bf.v * Math.Pow(tf.v, 3)) / 6 + Math.Pow(ho, 3) * tw.v / 12 - Math.Pow(tf.v, 3) * tw.v / 12 + bf.v * Math.Pow(ho, 2) * tf.v / 2 +
                     ho * Math.Pow(tf.v, 2) * tw.v / 4 - Math.Pow(ho, 2) * tf.v * tw.v / 4 + 1.0 / 3 * Math.Pow(rr.v, 4) + 4 * Math.Pow(rr.v, 2) *
-                    Math.Pow(d.v / 2 - kdes - rr.v / 2, 2) - 4 * Math.Pow(rr.v, 4) * 0.05487848032323286 - Math.PI * Math.Pow(rr.v, 2) *
+                    Math.Pow(d.v / 2 - tf.v - rr.v / 2, 2) - 4 * Math.Pow(rr.v, 4) * 0.05487848032323286 - Math.PI * Math.Pow(rr.v, 2) *
                     Math.Pow(d.v / 2 - kdes + 4 * rr.v / (3 * Math.PI), 2), Unit.mm4);
             // S = I / (d/2), written as I/d·2. For example, I = 1e8 mm4 and d = 400 mm give Sx =
             // 5e5 mm3.
             Sx = new MyDouble(Ix.v / d.v * 2, Unit.mm3);
-            Zx = new MyDouble(bf.v * tf.v * ho + tw.v * Math.Pow(d.v / 2 - tf.v, 2) + 4 * rr.v * rr.v * (d.v / 2 - kdes - rr.v / 2)
+            Zx = new MyDouble(bf.v * tf.v * ho + tw.v * Math.Pow(d.v / 2 - tf.v, 2) + 4 * rr.v * rr.v * (d.v / 2 - tf.v - rr.v / 2)
                                 - Math.PI * rr.v * rr.v * (d.v / 2 - kdes + (4 * rr.v) / (3 * Math.PI)), Unit.mm3);
             rx = new MyDouble(Math.Sqrt(Ix.v / A.v), Unit.mm);
 
@@ -193,7 +193,7 @@ namespace steeldesign
                     return 1.0;
                 } else if (t < 1.03 * mroot_EFy){
                     // The float cast drops precision from the result.
-                    return (float)(1.415  - 0.74 * t * mroot_EFy) ;
+                    return (float)(1.415  - 0.74 * t / mroot_EFy) ;
                 } else {
                     return 0.69 * mE.v / mFy.v / Math.Pow(t, 2);
                 }
@@ -218,7 +218,7 @@ namespace steeldesign
                 } else {
                     double Afl = 2 * bf.v * tf.v;             //two flanges
                     double Ax = tw.v * be;
-                    double Ac = rr.v * rr.v * (1-Math.PI/4); //four corners
+                    double Ac = 4 * rr.v * rr.v * (1-Math.PI/4); //four corners
                     return (Afl + Ax + Ac) / A.v;
                 }
             }

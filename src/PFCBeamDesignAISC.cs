@@ -279,7 +279,7 @@ namespace steeldesign{
 			
 			double lessoneAflange = 2.0d*bf.v*tf.v;
 			double lessoneAwebedges = rtw * bedound;
-			double lessoneflngfillt = rr.v * rr.v*(1.0 - Math.PI / 4.0);
+			double lessoneflngfillt = 2.0 * rr.v * rr.v*(1.0 - Math.PI / 4.0);
 
 			// The effective area is flanges plus the effective web plus the fillet corners, as a
 			// fraction of the gross area.
