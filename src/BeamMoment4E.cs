@@ -79,7 +79,7 @@ namespace steeldesign
 
             // h1 and h0 are the inner and outer bolt rows measured from the bottom flange. d1 and
             // d0 are the same distances measured to the compression-flange centre.
-            this.h1 = _beam.d.v - _beam.tw.v - pfi;
+            this.h1 = _beam.d.v - _beam.tf.v - pfi;
             this.d1 = h1 - _beam.tf.v / 2;
             this.h0 = _beam.d.v + tpfo.v;
             this.d0 = h0 - (_beam.tf.v / 2);
