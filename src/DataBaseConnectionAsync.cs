@@ -15,7 +15,7 @@ namespace steeldesign
 		public DataBaseConnectionAsync(string path) : base(path, true)
 		{
 			
-			this.CreateTableAsync<Shape>();
+			this.CreateTableAsync<Shape>().Wait();
 		}
 
 		public IEnumerable<Shape> QueryAllshapesAsync(string cc, string sectype)
@@ -163,7 +163,7 @@ namespace steeldesign
 
 		public new void Close()
 		{
-			Close();
+			CloseAsync().Wait();
 		}
 
 	}
