@@ -87,18 +87,42 @@ namespace steeldesign.Tests
         }
 
         [Fact]
-        public void DeleteRemovesTheSectionAndCancelKeepsIt()
+        public void DeleteInEachScreensSectionMenuRemovesTheSectionAndCancelKeepsIt()
         {
             using var app = new App();
             app.Phone.Tap("iBeams_img");
-            Import(app, W200);
-            app.Phone.Menu("nav_add_minus");
-            app.Phone.DialogButton(false);
-            Assert.Equal(1, app.Phone.Find<Spinner>("ibeam_spin").Count);
-            app.Phone.Menu("nav_add_minus");
-            app.Phone.DialogButton(true);
-            Assert.Equal("W200x46 deleted!", app.Phone.Toasts[^1]);
-            Assert.Equal(0, app.Phone.Find<Spinner>("ibeam_spin").Count);
+            Import(app, "AISC,WA,WIDE_FLANGE,mm,300,300,300,15,15,10,15", "AISC,WB,WIDE_FLANGE,mm,300,300,300,15,15,10,15",
+                "AISC,WC,WIDE_FLANGE,mm,300,300,300,15,15,10,15", "AISC,WD,WIDE_FLANGE,mm,300,300,300,15,15,10,15",
+                "AISC,WE,WIDE_FLANGE,mm,300,300,300,15,15,10,15", "AISC,C1,CHANNEL,mm,200,75,75,10,10,6,10",
+                "AISC,L1,ANGLE_UNEQUAL,mm,100,75,75,10,10,10,8", "AISC,R1,RECTANG_TUBE,mm,200,100,100,6,6,6,9",
+                "AISC,T1,CIRC_TUBE,mm,100,100,100,5,5,5,0");
+            app.Phone.Back();
+            var screens = new (string image, string item, string spinner, string section)[]
+            {
+                ("iBeams_img", "nav_add_minus", "ibeam_spin", "WA"),
+                ("channels_img", "delete_section", "spinnerSection", "C1"),
+                ("angle_eq_img", "menu_minus_section", "spinnerSection", "L1"),
+                ("rhs_img", "action_edit_section", "spin_secname", "R1"),
+                ("chs_img", "menu_removesection", "spnSelectSec_CHSDesignFrag", "T1"),
+                ("bolt2_img", "action_minuscol", "w2bolt_SpinSection", "WB"),
+                ("bolt4_img", "action_boltholes", "w4_bolt_spn_secs", "WC"),
+                ("bolt8_img", "menu_plob_info", "spinner_ColSection", "WD"),
+                ("beamMoment4E_img", "menu_help", "spinnerBeam", "WE"),
+            };
+            foreach (var (image, item, spinner, section) in screens)
+            {
+                app.Phone.Tap(image);
+                int count = app.Phone.Find<Spinner>(spinner).Count;
+                app.Phone.Menu(item);
+                app.Phone.DialogButton(false);
+                Assert.Equal(section, app.Phone.Find<Spinner>(spinner).SelectedItem);
+                app.Phone.Menu(item);
+                int toasts = app.Phone.Toasts.Count;
+                app.Phone.DialogButton(true);
+                Assert.Equal(section + " deleted!", app.Phone.Toasts[toasts]);
+                Assert.Equal(count - 1, app.Phone.Find<Spinner>(spinner).Count);
+                app.Phone.Back();
+            }
         }
     }
 }
