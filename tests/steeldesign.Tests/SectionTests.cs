@@ -35,18 +35,31 @@ namespace steeldesign.Tests
         }
 
         [Fact]
-        public void WideFlangeAddedWithTheFormIsListed()
+        public void SectionAddedWithEachFormIsListedOnItsScreen()
         {
             using var app = new App();
+            var forms = new (string image, string spinner, string save, string[] fields)[]
+            {
+                ("iBeams_img", "ibeam_spin", "add_section_save", new[] { "add_shape_name", "add_shape_D", "add_shape_Bf", "add_shape_tw", "add_shape_tf", "add_shape_rr" }),
+                ("channels_img", "spinnerSection", "add_button", new[] { "section_name", "d_entry", "bf_entry", "tw_entry", "tf_entry", "rr_entry" }),
+                ("chs_img", "spnSelectSec_CHSDesignFrag", "btnAddCHSSection", new[] { "edCHSShapeName", "edCHSOuterDiameter", "edCHSWallThickness" }),
+                ("angle_eq_img", "spinnerSection", "btn_save_equal_angle_sec", new[] { "edt_unequal_angle_name", "edt_unequal_angle_depth", "edt_unequal_angle_flangewidth", "edt_unequal_angle_web", "edt_unequal_angle_flangethickness" }),
+                ("rhs_img", "spin_secname", "add_button", new[] { "section_name", "rhs_d_entry", "rhs_bf_entry", "tw_entry" }),
+            };
+            foreach (var (image, spinner, save, fields) in forms)
+            {
+                app.Phone.Tap(image);
+                app.Phone.Menu("menu_add_section");
+                app.Phone.Type(fields[0], "S" + image);
+                foreach (string id in fields[1..])
+                    app.Phone.Type(id, "10");
+                app.Phone.Tap(save);
+                Assert.Null(app.Phone.Dialog);
+                Assert.Equal("S" + image, app.Phone.Find<Spinner>(spinner).SelectedItem);
+                app.Phone.Back();
+            }
             app.Phone.Tap("iBeams_img");
-            app.Phone.Menu("menu_add_section");
-            app.Phone.Type("add_shape_name", "W8x31");
-            foreach (var (id, value) in new[] { ("add_shape_D", "203"), ("add_shape_Bf", "203"), ("add_shape_tw", "7.2"), ("add_shape_tf", "11"), ("add_shape_rr", "10") })
-                app.Phone.Type(id, value);
-            app.Phone.Tap("add_section_save");
-            Assert.Null(app.Phone.Dialog);
-            Assert.Equal("W8x31", app.Phone.Find<Spinner>("ibeam_spin").SelectedItem);
-            Assert.Equal("Flange width, bf = 203 mm", app.Text("edBf"));
+            Assert.Equal("Flange width, bf = 10 mm", app.Text("edBf"));
         }
 
         [Fact]
