@@ -22,6 +22,16 @@ namespace steeldesign.Tests
 
         public string Text(string id) => Phone.Find<Android.Widget.TextView>(id).Text;
 
+        /// <summary>The report file that the design screens write.</summary>
+        public string ReportFile => File.ReadAllText(Path.Combine(Phone.Activity.FilesDir.AbsolutePath, "report.txt"));
+
+        /// <summary>Puts sections straight into the app's section library.</summary>
+        public void Store(params Shape[] shapes)
+        {
+            using var db = new DataBaseConnection(((MainActivity)Phone.Activity).DbFile.ToString());
+            foreach (Shape s in shapes) db.Addshape(s);
+        }
+
         public void Dispose()
         {
             try { Directory.Delete(Dir, true); } catch (IOException) { }

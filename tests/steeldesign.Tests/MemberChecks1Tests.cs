@@ -13,13 +13,12 @@ namespace steeldesign.Tests
         static App Start(string screen, params string[] rows)
         {
             var app = new App();
-            using (var db = new DataBaseConnection(((MainActivity)app.Phone.Activity).DbFile.ToString()))
-                foreach (string row in rows)
-                {
-                    string[] c = row.Split(',');
-                    db.Insert(new Shape { country_code = "AISC", shape_name = c[0], shape_type = c[1], unit = c[2],
-                        D = c[3], Bt = c[4], Bb = c[4], Tt = c[5], Tb = c[5], Tw = c[6], Rr = c[7] });
-                }
+            foreach (string row in rows)
+            {
+                string[] c = row.Split(',');
+                app.Store(new Shape { country_code = "AISC", shape_name = c[0], shape_type = c[1], unit = c[2],
+                    D = c[3], Bt = c[4], Bb = c[4], Tt = c[5], Tb = c[5], Tw = c[6], Rr = c[7] });
+            }
             app.Phone.Tap(screen);
             return app;
         }
@@ -31,8 +30,6 @@ namespace steeldesign.Tests
         }
 
         static double Ratio(App app, string id) => double.Parse(app.Text(id).Split(' ')[0], CultureInfo.InvariantCulture);
-
-        static string Report(App app) => File.ReadAllText(Path.Combine(app.Phone.Activity.FilesDir.AbsolutePath, "report.txt"));
 
         static void Settings(App app, params string[] keyText)
         {
@@ -57,8 +54,8 @@ namespace steeldesign.Tests
             using var app = Start("iBeams_img", W200);
             Run(app, "btndesign", "edPu", "1000", "edLx", "3", "edLy", "3", "edLbxx", "3", "edCb", "1");
             Assert.Equal("0.663 <1.0, pass", app.Text("txtreport"));
-            Assert.Equal(app.Text("txtreport2"), Report(app));
-            Assert.Contains("ΦPnc = 1508.5", Report(app));
+            Assert.Equal(app.Text("txtreport2"), app.ReportFile);
+            Assert.Contains("ΦPnc = 1508.5", app.ReportFile);
             app.Phone.Back();
             app.Phone.Tap("iBeams_img");
             Assert.Equal("1000", app.Text("edPu"));
@@ -77,7 +74,7 @@ namespace steeldesign.Tests
             using var app = Start("channels_img", C200);
             Run(app, "btnDesign", "edPu", "100", "edLx", "3", "edLy", "3", "edLbxx", "3", "edCb", "1");
             Assert.Equal("0.397 <1.0, pass", app.Text("designRatio"));
-            Assert.Equal(app.Text("passFailText"), Report(app));
+            Assert.Equal(app.Text("passFailText"), app.ReportFile);
             app.Phone.Back();
             app.Phone.Tap("channels_img");
             Assert.Equal("100", app.Text("edPu"));
@@ -94,7 +91,7 @@ namespace steeldesign.Tests
             using var app = Start("angle_eq_img", L100x75);
             Run(app, "btnShowDesign", "edPu", "100", "edLx", "1.5");
             Assert.Equal("0.592 <1.0, pass", app.Text("ratiosum"));
-            Assert.Equal(app.Text("txtDetails"), Report(app));
+            Assert.Equal(app.Text("txtDetails"), app.ReportFile);
             app.Phone.Back();
             app.Phone.Tap("angle_eq_img");
             Assert.Equal("1.5", app.Text("edLx"));
@@ -165,7 +162,7 @@ namespace steeldesign.Tests
             Assert.True(app.Phone.Find("edLs").Enabled);
             app.Phone.Tap("btnShowDesign");
             Assert.Equal("0.504 <1.0, pass", app.Text("ratiosum"));
-            Assert.Equal(app.Text("txtDetails"), Report(app));
+            Assert.Equal(app.Text("txtDetails"), app.ReportFile);
             app.Phone.Type("edPu", "5");
             Assert.DoesNotContain("\nedLs ", app.Phone.Screen());
         }
@@ -194,7 +191,7 @@ namespace steeldesign.Tests
             Settings(app, "unit_key", "1", "setting_steel_Fy", "50");
             Run(app, "btndesign", "edPu", "100", "edLx", "10", "edLy", "10", "edLbxx", "10", "edCb", "1");
             Assert.Equal(0.316, Ratio(app, "txtreport"), 3);
-            Assert.Contains("Fy = 50 ksi", Report(app));
+            Assert.Contains("Fy = 50 ksi", app.ReportFile);
             Run(app, "btndesign", "edPu", "0", "edMuxx", "100", "edLbxx", "1");
             Assert.Equal(0.878, Ratio(app, "txtreport"), 3);
         }

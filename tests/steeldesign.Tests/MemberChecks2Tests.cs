@@ -19,9 +19,8 @@ namespace steeldesign.Tests
         static App Open(string screen, params string[] rows)
         {
             var app = new App();
-            using (var db = new DataBaseConnection(Path.Combine(app.Dir, "files", "SectionDataBase.db3")))
-                foreach (string[] c in System.Array.ConvertAll(rows, r => r.Split(',')))
-                    db.Insert(new Shape { country_code = "AISC", shape_name = c[0], shape_type = c[1], unit = "mm", D = c[2], Bt = c[3], Bb = c[3], Tw = c[4], Tt = c[4], Tb = c[4] });
+            foreach (string[] c in System.Array.ConvertAll(rows, r => r.Split(',')))
+                app.Store(new Shape { country_code = "AISC", shape_name = c[0], shape_type = c[1], unit = "mm", D = c[2], Bt = c[3], Bb = c[3], Tw = c[4], Tt = c[4], Tb = c[4] });
             app.Phone.Tap(screen);
             return app;
         }
@@ -37,7 +36,6 @@ namespace steeldesign.Tests
         static double Figure(App app, string reportId, string label) =>
             double.Parse(Regex.Match(app.Text(reportId), Regex.Escape(label) + @"\s*=\s*(-?[\d.]+)").Groups[1].Value, CultureInfo.InvariantCulture);
 
-        static string ReportFile(App app) => File.ReadAllText(Path.Combine(app.Dir, "files", "report.txt"));
 
         static bool Shown(App app, string id) => app.Phone.Screen().Contains("\n" + id + " ");
 
@@ -52,7 +50,7 @@ namespace steeldesign.Tests
             using var app = Open(Rhs, "HSS200x100x6,RECTANG_TUBE,200,100,6");
             Assert.Equal("0.61 <1.0, pass", Design(app, RhsGo, "show_ratio", "results_pu", "500", "results_lbxx", "3", "results_lbyy", "2"));
             Assert.Equal(824.101, Figure(app, RhsReport, "ΦPnc"), 2);
-            Assert.Equal(app.Text(RhsReport), ReportFile(app));
+            Assert.Equal(app.Text(RhsReport), app.ReportFile);
             app.Phone.Back();
             app.Phone.Tap(Rhs);
             Assert.Equal(new[] { "500", "3", "2" }, new[] { app.Text("results_pu"), app.Text("results_lbxx"), app.Text("results_lbyy") });
@@ -70,7 +68,7 @@ namespace steeldesign.Tests
             Assert.Equal("0.615 <1.0, pass", Design(app, ChsGo, "tvDesignResult_CHSDesignFrag",
                 "edPu_CHSDesignFrag", "100", "edMuxx_CHSDesignFrag", "3", "edLb_CHSDesignFrag", "3"));
             Assert.Equal(242.650, Figure(app, ChsReport, "ΦPnc"), 2);
-            Assert.Equal(app.Text(ChsReport), ReportFile(app));
+            Assert.Equal(app.Text(ChsReport), app.ReportFile);
             app.Phone.Back();
             app.Phone.Tap(Chs);
             Assert.Equal(new[] { "100", "3", "3" }, new[] { app.Text("edPu_CHSDesignFrag"), app.Text("edMuxx_CHSDesignFrag"), app.Text("edLb_CHSDesignFrag") });

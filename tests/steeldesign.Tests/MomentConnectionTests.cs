@@ -22,12 +22,10 @@ namespace steeldesign.Tests
         static App Open(string img)
         {
             var app = new App();
-            // The library holds W300 and, sorted before it, W100 (inserted at once: the add dialog's
-            // insert is not awaited).
-            using (var db = new DataBaseConnection(((MainActivity)app.Phone.Activity).DbFile.ToString()))
-                foreach (string[] c in new[] { new[] { "W300", "300", "300", "10", "15" }, new[] { "W100", "100", "100", "6", "8" } })
-                    db.Addshape(new Shape { country_code = "AISC", shape_name = c[0], shape_type = MyConstants.WIDE_FLANGE, unit = "mm",
-                        D = c[1], Bt = c[2], Bb = c[2], Tw = c[3], Tt = c[4], Tb = c[4], Rr = "15" });
+            // The library holds W300 and, sorted before it, W100.
+            foreach (string[] c in new[] { new[] { "W300", "300", "300", "10", "15" }, new[] { "W100", "100", "100", "6", "8" } })
+                app.Store(new Shape { country_code = "AISC", shape_name = c[0], shape_type = MyConstants.WIDE_FLANGE, unit = "mm",
+                    D = c[1], Bt = c[2], Bb = c[2], Tw = c[3], Tt = c[4], Tb = c[4], Rr = "15" });
             app.Phone.Tap(img);
             app.Phone.Pick(img == "bolt8_img" ? "spinner_ColSection" : "spinnerBeam", 1); // W300
             app.Phone.Pick("spinner_bolt_dia", 2);                                         // 7/8 in
@@ -58,7 +56,6 @@ namespace steeldesign.Tests
             return File.ReadAllBytes(file);
         }
 
-        static string SavedReport(App app) => File.ReadAllText(Path.Combine(app.Phone.Activity.FilesDir.AbsolutePath, "report.txt"));
 
         /// <summary>DG4 4E by hand: (thick plate t, required bolt db, yield-line Yp) with h1 = d - tf - pfi.</summary>
         static (double t, double db, double Yp) Hand4E(double Mu, double g, double pfo, double pfi, double bp)
@@ -88,7 +85,7 @@ namespace steeldesign.Tests
             Near(2.11 * Math.Sqrt(fp * Y * (m - Y / 2) / Fy), Num(r, "Minimum base plate thickness, t"));
             Near(-T / 1000, Num(r, "Bolt row tension, Tu"));
             Assert.Contains(Util.r2str(T / 2 / (Math.PI * 22 * 22 / 4) / (0.75 * Ft), 2) + " (tension), PASS", r);
-            Assert.Equal(r, SavedReport(app));
+            Assert.Equal(r, app.ReportFile);
             byte[] before = Sketch(app, "imageViewColSketchum");
 
             app.Phone.Type("edSg", "250");
@@ -167,7 +164,7 @@ namespace steeldesign.Tests
             Near(h.db, Num(r, "Required bolt diameter"));
             Near(edge, Num(r, "Bolt edge distance"));
             Assert.StartsWith("EXTENDED END-PLATE MOMENT CONNECTION, 4 BOLTS (4E)\n(ref: AISC Steel Design Guide 4)\n\n", r);
-            Assert.Equal(r, SavedReport(app));
+            Assert.Equal(r, app.ReportFile);
             byte[] before = Sketch(app, "iv_beam8e");
 
             app.Phone.Type("et_pfo", "60");

@@ -15,9 +15,8 @@ namespace steeldesign.Tests
         static App Open(string image)
         {
             var app = new App();
-            using (var db = new DataBaseConnection(Path.Combine(app.Dir, "files", "SectionDataBase.db3")))
-                db.Addshape(new Shape { country_code = "AISC", shape_name = "W310x97", shape_type = MyConstants.WIDE_FLANGE, unit = "mm",
-                    D = "308", Bt = "305", Bb = "305", Tt = "15.4", Tb = "15.4", Tw = "9.9", Rr = "15" });
+            app.Store(new Shape { country_code = "AISC", shape_name = "W310x97", shape_type = MyConstants.WIDE_FLANGE, unit = "mm",
+                D = "308", Bt = "305", Bb = "305", Tt = "15.4", Tb = "15.4", Tw = "9.9", Rr = "15" });
             app.Phone.Tap(image);
             app.Phone.Pick(image == "bolt2_img" ? "spin_bolt_dia" : "w4_bolt_spn_bolt_dia", 1);
             return app;
@@ -58,7 +57,7 @@ namespace steeldesign.Tests
                                          "λn` = 34.34 mm", "for compression = 8.145 mm", "Bolt cross section area = 283.529 mm^2", "Design ratio = 0\n" })
                 Assert.Contains(f, r);
             Assert.DoesNotContain("TENSION", r);
-            Assert.Equal(app.Text("txtview_41"), File.ReadAllText(Path.Combine(app.Dir, "files", "report.txt")));
+            Assert.Equal(app.Text("txtview_41"), app.ReportFile);
             AssertSketch(app, "baseplateplate_im");
 
             app.Phone.Type("ed_w2bolt_sg", "120");
@@ -85,7 +84,7 @@ namespace steeldesign.Tests
                                          "α_c = 17.3", "α_e = 7.75", "α = 17.3", "for tension = 4.315 mm",
                                          "Fuv  = 88.174 MPa", "Fut = 88.174 MPa", "ΦFnt = 465 MPa", "Design ratio = 0.24 (shear), PASS" })
                 Assert.Contains(f, r);
-            Assert.Equal(app.Text("txtReport"), File.ReadAllText(Path.Combine(app.Dir, "files", "report.txt")));
+            Assert.Equal(app.Text("txtReport"), app.ReportFile);
             AssertSketch(app, "imageSketch");
 
             app.Phone.Back();
