@@ -1,8 +1,6 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Threading;
 using System.Threading.Tasks;
 using Xunit;
 
@@ -15,14 +13,6 @@ namespace steeldesign.Tests
 
         static Shape S(string lib, string type, string name, string d) =>
             new Shape { country_code = lib, shape_type = type, shape_name = name, unit = "mm", D = d };
-
-        // The async class's writes run after its call returns: wait a bounded time for their effect.
-        static void Until(Func<bool> done)
-        {
-            var clock = Stopwatch.StartNew();
-            while (!done() && clock.ElapsedMilliseconds < 5000) Thread.Sleep(20);
-            Assert.True(done());
-        }
 
         public void Dispose() => File.Delete(file);
 
@@ -72,9 +62,8 @@ namespace steeldesign.Tests
             db.Addshape(S("AISC", "W", "b", "1"));
             db.Addshape(S("AISC", "W", "a", "2"));
             db.Addshape(S("USERDEF", "W", "u", "4"));
-            Until(() => names().Length == 2 && db.QueryAllshapesAsync("USERDEF", "W").Count() == 1);
             db.Addshape(S("AISC", "W", "a", "3")); // a later row of the same name
-            Until(() => names().Length == 3);
+            Assert.Single(db.QueryAllshapesAsync("USERDEF", "W"));
 
             Assert.Equal(new[] { "a", "a", "b" }, names());
             Assert.Equal("3", db.QuerySectionPropertiesAsync("AISC", "W", "a").D);
@@ -82,23 +71,22 @@ namespace steeldesign.Tests
 
             db.InsertOrIgnoreAsync(S("AISC", "W", "b", "8"));
             db.InsertOrIgnoreAsync(S("AISC", "W", "c", "5"));
-            Until(() => names().Contains("c"));
+            Assert.Contains("c", names());
             Assert.Equal("1", db.QuerySectionPropertiesAsync("AISC", "W", "b").D);
 
             db.InsertOrUpdateAsync(S("AISC", "W", "b", "9"));
             db.InsertOrUpdateAsync(S("AISC", "W", "e", "6"));
-            Until(() => db.QuerySectionPropertiesAsync("AISC", "W", "b").D == "9" && names().Contains("e"));
+            Assert.Equal("9", db.QuerySectionPropertiesAsync("AISC", "W", "b").D);
+            Assert.Contains("e", names());
 
             db.renameshape("c", "d");
-            Until(() => names().Contains("d"));
             Assert.Equal("5", db.QuerySectionPropertiesAsync("AISC", "W", "d").D);
 
             db.DelSecByName("a");
-            Until(() => !names().Contains("a"));
             Assert.Equal(new[] { "b", "d", "e" }, names());
 
             db.DelUserdefSections();
-            Until(() => !db.QueryAllshapesAsync("USERDEF", "W").Any());
+            Assert.Empty(db.QueryAllshapesAsync("USERDEF", "W"));
         }
 
         [Fact]
