@@ -15,8 +15,6 @@ namespace Android.App
     {
         public string Label { get; set; }
         public bool MainLauncher { get; set; }
-        public string Theme { get; set; }
-        public string Icon { get; set; }
     }
 
     public enum Result { Canceled = 0, Ok = -1 }

@@ -39,13 +39,10 @@ namespace Android.Content
         public const string ActionGetContent = "android.intent.action.GET_CONTENT";
         public const string CategoryOpenable = "android.intent.category.OPENABLE";
         public Intent() { }
-        public Intent(string action) { Action = action; }
-        public string Action { get; set; }
-        public string Type { get; private set; }
-        public List<string> Categories { get; } = new List<string>();
+        public Intent(string action) { }
         public Net.Uri Data { get; set; }
-        public Intent AddCategory(string category) { Categories.Add(category); return this; }
-        public Intent SetType(string type) { Type = type; return this; }
+        public Intent AddCategory(string category) => this;
+        public Intent SetType(string type) => this;
     }
 
     public class ContentResolver
@@ -74,9 +71,7 @@ namespace Android.Content
     public interface ISharedPreferencesEditor
     {
         ISharedPreferencesEditor PutString(string key, string value);
-        ISharedPreferencesEditor Remove(string key);
         bool Commit();
-        void Apply();
     }
 
     /// <summary>Preferences kept in a JSON file in the app's data folder.</summary>
@@ -106,12 +101,9 @@ namespace Android.Content
             readonly Dictionary<string, string> changes = new Dictionary<string, string>();
             public Editor(SharedPreferences p) { prefs = p; }
             public ISharedPreferencesEditor PutString(string key, string value) { changes[key] = value; return this; }
-            public ISharedPreferencesEditor Remove(string key) { changes[key] = null; return this; }
-            public void Apply() => Commit();
             public bool Commit()
             {
-                foreach (var c in changes)
-                    if (c.Value == null) prefs.values.Remove(c.Key); else prefs.values[c.Key] = c.Value;
+                foreach (var c in changes) prefs.values[c.Key] = c.Value;
                 Directory.CreateDirectory(Path.GetDirectoryName(prefs.file));
                 File.WriteAllText(prefs.file, JsonSerializer.Serialize(prefs.values));
                 return true;
@@ -175,7 +167,6 @@ namespace Android.Net
         readonly string path;
         Uri(string p) { path = p; }
         public static Uri FromFile(Java.IO.File file) => new Uri(file.AbsolutePath);
-        public static Uri Parse(string s) => new Uri(s.StartsWith("file://") ? s.Substring(7) : s);
         public string Path => path;
         public override string ToString() => "file://" + path;
     }
@@ -187,7 +178,6 @@ namespace Android.OS
     {
         readonly Dictionary<string, object> map = new Dictionary<string, object>();
         public void PutString(string key, string value) => map[key] = value;
-        public string GetString(string key) => GetString(key, null);
         public string GetString(string key, string defaultValue) =>
             map.TryGetValue(key, out object v) && v is string s ? s : defaultValue;
     }
@@ -231,8 +221,6 @@ namespace Java.IO
         public File(File parent, string child) { path = System.IO.Path.Combine(parent.path, child); }
         public string Path => path;
         public string AbsolutePath => System.IO.Path.GetFullPath(path);
-        public string Name => System.IO.Path.GetFileName(path);
-        public bool Exists() => System.IO.File.Exists(path) || Directory.Exists(path);
         public override string ToString() => path;
         public void Dispose() { }
     }

@@ -2,7 +2,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Runtime.InteropServices;
 using SkiaSharp;
 
 namespace Android.Graphics
@@ -45,15 +44,6 @@ namespace Android.Graphics
         {
             using (SKData data = Sk.Encode(SKEncodedImageFormat.Png, 100))
                 File.WriteAllBytes(path, data.ToArray());
-        }
-
-        /// <summary>True when every pixel has the same colour (for the driver and tests).</summary>
-        internal bool IsBlank()
-        {
-            ReadOnlySpan<uint> px = MemoryMarshal.Cast<byte, uint>(Sk.GetPixelSpan());
-            for (int i = 1; i < px.Length; i++)
-                if (px[i] != px[0]) return false;
-            return true;
         }
     }
 

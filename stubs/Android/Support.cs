@@ -25,7 +25,6 @@ namespace Android.Support.V4.App
         public string Tag { get; internal set; }
         public int Id { get; internal set; }
         public bool IsAdded { get; internal set; }
-        public bool IsVisible => IsAdded && View != null;
         public View View { get; internal set; }
         public bool HasOptionsMenu { get; set; }
         public FragmentManager FragmentManager { get; internal set; }
@@ -132,12 +131,11 @@ namespace Android.Support.V4.App
             this.parent = parent;
         }
 
-        public int BackStackEntryCount => backStack.Count;
         public FragmentTransaction BeginTransaction() => new FragmentTransaction(this);
         public Fragment FindFragmentById(int id) => added.LastOrDefault(f => f.Id == id);
         public Fragment FindFragmentByTag(string tag) => tag == null ? null : added.LastOrDefault(f => f.Tag == tag);
 
-        public bool PopBackStackImmediate()
+        internal bool PopBackStackImmediate()
         {
             if (backStack.Count == 0) return false;
             foreach (var (gone, came) in backStack.Pop().AsEnumerable().Reverse())

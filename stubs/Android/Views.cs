@@ -62,9 +62,6 @@ namespace Android.Views
         public ViewGroup(Context context) : base(context) { }
         public ViewGroup(Context context, IAttributeSet attrs) : base(context, attrs) { }
 
-        public int ChildCount => children.Count;
-        public View GetChildAt(int index) => children[index];
-
         public void AddView(View child) => AddView(child, children.Count);
 
         public void AddView(View child, int index)
@@ -184,20 +181,17 @@ namespace Android.Views
     public interface IMenuItem
     {
         int ItemId { get; }
-        string TitleFormatted { get; }
     }
 
     public interface IMenu
     {
         int Size();
         IMenuItem GetItem(int index);
-        IMenuItem FindItem(int id);
     }
 
     internal class MenuItem : IMenuItem
     {
         public int ItemId { get; set; }
-        public string TitleFormatted { get; set; }
     }
 
     internal class Menu : IMenu
@@ -205,7 +199,6 @@ namespace Android.Views
         internal readonly List<MenuItem> Items = new List<MenuItem>();
         public int Size() => Items.Count;
         public IMenuItem GetItem(int index) => Items[index];
-        public IMenuItem FindItem(int id) => Items.FirstOrDefault(i => i.ItemId == id);
     }
 
     public class MenuInflater
@@ -215,11 +208,7 @@ namespace Android.Views
             foreach (XElement item in Phone.LoadXml("menu", menuRes).Descendants("item"))
             {
                 string id = (string)item.Attribute(Phone.AndroidNs + "id");
-                ((Menu)menu).Items.Add(new MenuItem
-                {
-                    ItemId = Phone.IdOf("Id", id.Substring(id.IndexOf('/') + 1)),
-                    TitleFormatted = Phone.Resolve((string)item.Attribute(Phone.AndroidNs + "title")),
-                });
+                ((Menu)menu).Items.Add(new MenuItem { ItemId = Phone.IdOf("Id", id.Substring(id.IndexOf('/') + 1)) });
             }
         }
     }

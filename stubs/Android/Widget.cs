@@ -46,7 +46,6 @@ namespace Android.Widget
         public TextView(Context context, IAttributeSet attrs) : base(context, attrs)
         {
             text = Phone.Resolve(attrs?.GetAttributeValue(Phone.AndroidNs.NamespaceName, "text")) ?? "";
-            Hint = Phone.Resolve(attrs?.GetAttributeValue(Phone.AndroidNs.NamespaceName, "hint"));
         }
 
         public TextView(Context context, IAttributeSet attrs, int defStyleAttr) : this(context, attrs) { }
@@ -65,7 +64,6 @@ namespace Android.Widget
             }
         }
 
-        public string Hint { get; set; }
         public Typeface Typeface { get; set; }
     }
 
@@ -157,7 +155,7 @@ namespace Android.Widget
 
     public abstract class AdapterView : ViewGroup
     {
-        public const int InvalidPosition = -1;
+        internal const int InvalidPosition = -1;
         protected AdapterView(Context context, IAttributeSet attrs) : base(context, attrs) { }
 
         public class ItemSelectedEventArgs : EventArgs
@@ -196,7 +194,6 @@ namespace Android.Widget
 
         public int SelectedItemPosition => selected;
         public object SelectedItem => selected >= 0 && adapter != null && selected < adapter.Count ? adapter.GetItem(selected) : null;
-        public long SelectedItemId => selected;
         public int Count => adapter?.Count ?? 0;
 
         public void SetSelection(int position)
