@@ -107,13 +107,13 @@ namespace Android
             s.SetSelection(position);
         });
 
-        public IList<string> MenuItems() =>
-            Enumerable.Range(0, Activity.BuildMenu().Size()).Select(i => Phone.NameOf(Activity.BuildMenu().GetItem(i).ItemId)).ToList();
+        static IEnumerable<IMenuItem> Items(IMenu menu) => Enumerable.Range(0, menu.Size()).Select(menu.GetItem);
+
+        public IList<string> MenuItems() => Items(Activity.BuildMenu()).Select(i => Phone.NameOf(i.ItemId)).ToList();
 
         public void Menu(string id) => Act(() =>
         {
-            IMenu menu = Activity.BuildMenu();
-            IMenuItem item = Enumerable.Range(0, menu.Size()).Select(menu.GetItem).FirstOrDefault(i => Phone.NameOf(i.ItemId) == id)
+            IMenuItem item = Items(Activity.BuildMenu()).FirstOrDefault(i => Phone.NameOf(i.ItemId) == id)
                 ?? throw new DriverException("no menu item " + id);
             Activity.SelectMenuItem(item);
         });
