@@ -50,9 +50,7 @@ namespace steeldesign
 					ang_shape.shape_type = MyConstants.ANGLE_UNEQUAL;
 					ang_shape.shape_name = sname;
 					ang_shape.D = d.ToString();
-					// Both flange widths are set from d, so the bf value typed by the user is not
-					// stored.
-					ang_shape.Bb = d.ToString();  // by default bf = d
+					ang_shape.Bb = bf.ToString();
 					ang_shape.Bt = ang_shape.Bb;
 					ang_shape.Tw = tw.ToString();
 					// The flange thicknesses Tt and Tb are copied from tw.

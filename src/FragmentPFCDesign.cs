@@ -274,9 +274,14 @@ namespace steeldesign
 			TextView results = fview.FindViewById<TextView> (Resource.Id.designRatio);
 			//compute critical design ratio.
 			double ratio = mDesignSec.designratio (myPu.v, myMuxx.v, myMuyy.v, myLx.v, myLy.v, myLbxx.v, dCb);
+			if (ratio < 0) {
+				// -1: the check covers channels with a compact web only.
+				results.Text = "";
+				fview.FindViewById<TextView> (Resource.Id.passFailText).Text = "";
+				Toast.MakeText (Activity, Resource.String.error_noncompact_web, ToastLength.Short).Show ();
+				return;
+			}
 			string tag = "";
-			// The pass label relies on the ratio alone. A -1 return from a noncompact web
-			// therefore shows as a pass.
 			if (ratio <= 1.0d)
 				tag = " <1.0, pass";
 			else

@@ -48,7 +48,15 @@ namespace Android.App
         public virtual bool OnCreateOptionsMenu(IMenu menu) => true;
         public virtual bool OnOptionsItemSelected(IMenuItem item) => false;
         public virtual void OnBackPressed() => Finish();
-        public void Finish() => IsFinishing = true;
+        public void Finish()
+        {
+            if (IsFinishing) return;
+            IsFinishing = true;
+            OnFinish();
+        }
+
+        /// <summary>The app is left: what it shows gets OnPause and OnDestroy.</summary>
+        internal virtual void OnFinish() { }
 
         public void SetContentView(int layoutResID)
         {

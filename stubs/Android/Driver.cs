@@ -1,6 +1,6 @@
 // Stand-in for the Android host: the driver that plays the user on the fixed phone (launch, tap,
-// type, pick, menu, dialog button, file answer, back, read the screen, save an image as PNG). The
-// host program and the tests share it.
+// type, pick, menu, dialog button, file answer, back, read the screen, save an image as PNG, leave
+// the app). The host program and the tests share it.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -138,6 +138,13 @@ namespace Android
             if (Dialog != null) Dialog.Dismiss();
             else Activity.OnBackPressed();
         });
+
+        /// <summary>The user leaves the app, as at the end of the host's input.</summary>
+        public void Close()
+        {
+            Activity.Finish();
+            Phone.RunPosted();
+        }
 
         public void SavePng(string id, string file)
         {

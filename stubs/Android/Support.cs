@@ -238,6 +238,8 @@ namespace Android.Support.V4.App
             if (!SupportFragmentManager.PopBackStackImmediate()) base.OnBackPressed();
         }
 
+        internal override void OnFinish() => SupportFragmentManager.RemoveAll();
+
         internal override IMenu BuildMenu()
         {
             IMenu menu = base.BuildMenu();

@@ -1,5 +1,6 @@
 // The host program of the stand-in Android host: starts the app's launcher activity on the fixed
-// phone, prints the screen, then takes one command a line until EOF and prints the screen after each.
+// phone, prints the screen, then takes one command a line until EOF and prints the screen after each;
+// at EOF it leaves the app, so the shown screens save their fields.
 using System;
 using System.IO;
 using Android;
@@ -47,6 +48,7 @@ try
         Console.Write(driver.Screen());
         if (driver.Activity.IsFinishing) return 0;
     }
+    driver.Close();
     return 0;
 }
 catch (Exception e)

@@ -197,6 +197,18 @@ namespace steeldesign.Tests
         }
 
         [Fact]
+        public void ChannelWithANoncompactWebShowsTheToastAndNoResult()
+        {
+            // h/tw = (400-2*12)/3 = 125 > 3.76*sqrt(E/Fy) = 90.5: the check covers compact webs only.
+            using var app = Start("channels_img", "C400thin,CHANNEL,mm,400,100,12,3,8");
+            Run(app, "btnDesign", "edPu", "100", "edLx", "3", "edLy", "3", "edMux", "20", "edLbxx", "3", "edCb", "1");
+            Assert.Equal("The check covers channels with a compact web only.", app.Phone.Toasts[app.Phone.Toasts.Count - 1]);
+            Assert.True(string.IsNullOrEmpty(app.Text("designRatio")));
+            Assert.True(string.IsNullOrEmpty(app.Text("passFailText")));
+            Assert.False(File.Exists(Path.Combine(app.Phone.Activity.FilesDir.AbsolutePath, "report.txt")));
+        }
+
+        [Fact]
         public void NonNumericInputShowsTheToastAndNoResult()
         {
             foreach (var (screen, button, result, row, toast) in new[] {

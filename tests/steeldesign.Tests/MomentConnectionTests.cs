@@ -11,12 +11,12 @@ namespace steeldesign.Tests
     /// <summary>
     /// The fixed base plate (4 bolts) and the beam end-plate 4E screens, driven through MainActivity
     /// with the default settings (SI, Fy 345 MPa, f'c 28 MPa, A325 bolts: Fu 620 MPa) and a W300
-    /// section: d 300, bf 300, tw 10, tf 15 mm. Bolt 7/8 in is 22 mm: edge 1.75 db = 38.5 mm,
-    /// minimum pitch db + 12.7 = 34.7 mm.
+    /// section: d 300, bf 300, tw 10, tf 15 mm. Bolt 7/8 in is 22.225 mm: edge 1.75 db, minimum
+    /// pitch db + 12.7.
     /// </summary>
     public class MomentConnectionTests
     {
-        const double d = 300, bf = 300, tf = 15, Fy = 345, Ft = 620, pitch = 34.7, edge = 38.5;
+        const double d = 300, bf = 300, tf = 15, Fy = 345, Ft = 620, db = 22.225, pitch = db + 12.7, edge = 1.75 * db;
         const string Ext = "edMubp edPu edVu edBp edNp edBi edNi edSg edSp", E4 = "et_muep et_sg et_pfo et_pfi";
 
         static App Open(string img)
@@ -84,7 +84,7 @@ namespace steeldesign.Tests
             Near(Y, Num(r, "Bearing length, Y"));
             Near(2.11 * Math.Sqrt(fp * Y * (m - Y / 2) / Fy), Num(r, "Minimum base plate thickness, t"));
             Near(-T / 1000, Num(r, "Bolt row tension, Tu"));
-            Assert.Contains(Util.r2str(T / 2 / (Math.PI * 22 * 22 / 4) / (0.75 * Ft), 2) + " (tension), PASS", r);
+            Assert.Contains(Util.r2str(T / 2 / (Math.PI * db * db / 4) / (0.75 * Ft), 2) + " (tension), PASS", r);
             Assert.Equal(r, app.ReportFile);
             byte[] before = Sketch(app, "imageViewColSketchum");
 
@@ -186,7 +186,7 @@ namespace steeldesign.Tests
         {
             using var app = Open("beamMoment4E_img");
             const string tooThin = "too thin for the bolt", lessDb = "chosen bolt diameter is less", beam = "beam moment capacity";
-            // 22 mm over the 19 mm needed: thick plate clean; the thin plate cannot be made to work.
+            // 22.225 mm over the 19 mm needed: thick plate clean; the thin plate cannot be made to work.
             Enter(app, E4, "150 140 50 50");
             app.Phone.Tap("btnDesign");
             string[] parts = app.Text("tv_muep8").Split("THIN PLATE");
@@ -194,7 +194,7 @@ namespace steeldesign.Tests
             Assert.Contains(tooThin, parts[1]);
             Assert.Contains(lessDb, parts[1]);
             Assert.Equal(0, Num(parts[1], "Required end-plate thickness"));
-            // 5/8 in (16 mm) is below the thick-plate bolt too.
+            // 5/8 in (15.875 mm) is below the thick-plate bolt too.
             app.Phone.Pick("spinner_bolt_dia", 0);
             Assert.Contains(lessDb, app.Text("tv_muep8").Split("THIN PLATE")[0]);
             // Wider bolt spacing: the thin plate works, t = sqrt(Mu / (0.9 Fy Yp)), no warnings with 1-1/4 in.

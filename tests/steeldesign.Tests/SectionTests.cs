@@ -52,7 +52,7 @@ namespace steeldesign.Tests
                 app.Phone.Menu("menu_add_section");
                 app.Phone.Type(fields[0], "S" + image);
                 foreach (string id in fields[1..])
-                    app.Phone.Type(id, "10");
+                    app.Phone.Type(id, id == "edt_unequal_angle_depth" ? "20" : "10");
                 app.Phone.Tap(save);
                 Assert.Null(app.Phone.Dialog);
                 Assert.Equal("S" + image, app.Phone.Find<Spinner>(spinner).SelectedItem);
@@ -60,6 +60,10 @@ namespace steeldesign.Tests
             }
             app.Phone.Tap("iBeams_img");
             Assert.Equal("Flange width, bf = 10 mm", app.Text("edBf"));
+            app.Phone.Back();
+            // The angle keeps the short leg as typed, not the long leg.
+            app.Phone.Tap("angle_eq_img");
+            Assert.Equal("Short leg L1=10 mm", app.Text("txta"));
         }
 
         [Fact]
