@@ -107,7 +107,7 @@ namespace steeldesign
             double A2 = (bf.v + edge) * (d.v + edge);
             // Bearing on the footprint d*bf is tried first. If that is not enough, the full plate
             // areas A1 and A2 are used. The result is -1 if neither suffices.
-            double Pu_available = phi_c * Ap * Math.Min(1.7 * fc.v, 0.85 * fc.v * Math.Min(2, A2 / Ap));
+            double Pu_available = phi_c * Ap * Math.Min(1.7 * fc.v, 0.85 * fc.v * Math.Min(2, Math.Sqrt(A2 / Ap)));
 
             if (Pu_available > Pu.v)
             {
@@ -122,7 +122,7 @@ namespace steeldesign
             {
                 Ap = A1.v;
                 A2 = this.A2.v;
-                Pu_available = phi_c * Ap * Math.Min(1.7 * fc.v, 0.85 * fc.v * Math.Min(2, A2 / Ap));
+                Pu_available = phi_c * Ap * Math.Min(1.7 * fc.v, 0.85 * fc.v * Math.Min(2, Math.Sqrt(A2 / Ap)));
 
                 if (Pu_available > Pu.v)
                 {

@@ -34,10 +34,9 @@ namespace steeldesign
             alfa_d = (bfc1.v * s.v - dh.v * s.v + 2 * Math.Pow(yd.v, 2) + sp.v * yd.v - dh.v * yd.v) / (s.v * yd.v);
             alfa_e = (bfc1.v * s.v - 2 * dh.v * s.v + 4 * Math.Pow(ab.v, 2) + 2 * ab.v * sp.v - 2 * ab.v * dh.v) / (2 * ab.v * s.v);
 
-            // The first branch catches every y < sp/2, so the second branch can never be reached.
-            // The final zero case can only arise from NaN comparisons, and it then makes the
-            // thickness divide by zero.
-            if (y.v < sp.v / 2)
+            // Below sp/2 the first branch takes y <= ab and the second ab < y. The final zero case
+            // can only arise from NaN comparisons, and it then makes the thickness divide by zero.
+            if (y.v <= ab.v && y.v < sp.v / 2)
             {
                 alfa = Math.Max(alfa_a, alfa_b);
             }

@@ -135,15 +135,25 @@ namespace steeldesign
                                 dimpts[8].X, dimpts[8].Y, dimpts[9].X, dimpts[9].Y };
 
             Paint p = new Paint(mpaint);
-            p.TextSize = this.mtxtht;
+            p.TextSize = txtht;
             p.TextAlign = Paint.Align.Center; // ALIGN right does not work, need to have text center for MeaseuredText to work properly
             p.SetStyle(Paint.Style.Fill);
 
-            string lengthstr = length.ToString();
+            string strlength;
+            if(this._unitype == UnitType.Imperial)
+            { 
+
+                // Imperial lengths are shown rounded to whole numbers, and other units to 2 decimals.
+                strlength = length.RoundTo (0);
+            }
+            else
+            { 
+                strlength = length.RoundTo(2);
+            }
            
 
             float[] pts2 = new float[] { dimpts[3].X, dimpts[3].Y, dimpts[9].X, dimpts[9].Y }; // to hold left arrow head coordinates
-            float txtwidth = p.MeasureText(lengthstr);
+            float txtwidth = p.MeasureText(strlength);
             // Point 12 marks the end of the text beyond the right extension. It is used when the
             // dimension is too short to hold the text.
             dimpts[12] = new PointF(dimpts[9].X+txtwidth, dimpts[9].Y);
@@ -208,17 +218,6 @@ namespace steeldesign
             }
 
             canvas.DrawLines(dimplotm, mpaint);
-            string strlength;
-            if(this._unitype == UnitType.Imperial)
-            { 
-
-                // Imperial lengths are shown rounded to whole numbers, and other units to 2 decimals.
-                strlength = length.RoundTo (0);
-            }
-            else
-            { 
-                strlength = length.RoundTo(2);
-            }
             canvas.DrawTextOnPath(strlength, dimpath, 0, dimbaseline, p);
                 
            

@@ -125,6 +125,7 @@ namespace steeldesign
 
                 double F1 = Ft * Math.PI * _bolt_min * _bolt_min / 4;
                 this._phiMq_thickpl = 1.50 * F1 * (d0 + d1);
+                this._phiMnp_thickpl = this._phiMq_thickpl;
 
                 // The thick plate is sized for 1.11 times the bolt moment, so that plate prying
                 // stays negligible.

@@ -227,13 +227,23 @@ namespace steeldesign
             };
 
             Paint paint_text = new Paint(mpaint);
-            paint_text.TextSize = mtxtht;
+            paint_text.TextSize = txtsize;
             paint_text.TextAlign = global::Android.Graphics.Paint.Align.Center;
             paint_text.SetStyle(global::Android.Graphics.Paint.Style.Fill);
 
-            String text = length.ToString();
+            String txt;
+            // SI values are shown as whole numbers. Other units are shown to two decimals.
+            if (_unitType == UnitType.SI)
+            {
+                txt = length.RoundTo(0);
+            }
+            else
+            {
+                txt = length.RoundTo(2);
+            }
+
             float[] textpoints = new float[4] { dimpoints[3].X, dimpoints[3].Y, dimpoints[9].X, dimpoints[9].Y };
-            float textwidth = paint_text.MeasureText(text);
+            float textwidth = paint_text.MeasureText(txt);
             // The underline runs the text width plus one arrow length past the end of the
             // dimension. It is used as the text baseline only when the label does not fit between
             // the extension lines.
@@ -265,8 +275,7 @@ namespace steeldesign
             // if theta is larger than 90 and less than 270, flip the text upside down
             if (dtheta > 89 && dtheta < 269)
             {
-                // The width check uses the unrounded ToString text, while the label drawn is the
-                // rounded text, so the fit test can differ slightly from what is shown.
+                // The width check uses the rounded label that is drawn.
                 if (mDimL > textwidth)
                 {
                     path.MoveTo(textpoints[2], textpoints[3]);
@@ -295,17 +304,6 @@ namespace steeldesign
             }
 
             canvas.DrawLines(mpoints, mpaint);
-
-            String txt;
-            // SI values are shown as whole numbers. Other units are shown to two decimals.
-            if (_unitType == UnitType.SI)
-            {
-                txt = length.RoundTo(0);
-            }
-            else
-            {
-                txt = length.RoundTo(2);
-            }
 
             canvas.DrawTextOnPath(txt, path, 0, hoffset, paint_text);
         }

@@ -52,12 +52,12 @@ namespace steeldesign{
         }
 
         /// <summary>
-        /// Compression clamping the joint lets friction take part of the shear; the result never
-        /// goes below zero, e.g. Vu 10 kN, mu 0.3, Pu 20 kN gives 4 kN.
+        /// Compression clamping the joint lets friction take part of the shear magnitude; the
+        /// result never goes below zero, e.g. Vu 10 kN, mu 0.3, Pu 20 kN gives 4 kN.
         /// </summary>
         MyDouble VuNet {
             get {
-                return new MyDouble (Math.Max (0, _Vu.v - _fricCoef * _Pu.v)
+                return new MyDouble (Math.Max (0, Math.Abs (_Vu.v) - _fricCoef * _Pu.v)
                                                    , Unit.N);
             }
         }

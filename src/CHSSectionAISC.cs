@@ -249,8 +249,8 @@ namespace steeldesign
         public double designratio(double Pu, double Mu, double Lx, double Ls, double tslot, double mFy, double mFu)
         {
             // Axial demand and capacity are given a common sign: in tension both are flipped
-            // positive and the gross tension capacity is used as the denominator, not the
-            // net-section value.
+            // positive and the net-section tension capacity, with shear lag and slots, is used as
+            // the denominator.
             double My = Pu;
             double Py;
 
@@ -260,7 +260,7 @@ namespace steeldesign
 
                 mphiPnc = new MyDouble();
 
-                Py = phiPntGross.v;
+                Py = mphiPnt.v;
                 My = -Pu;
             }
             else

@@ -251,11 +251,11 @@ namespace steeldesign
             // The comparisons use .v, the raw stored value, while the new values are built in
             // mySecDimUnit. This only holds if every operand is stored in the same unit. If the
             // spacing plus two edge distances exceeds mNi it becomes the minimum. If mNi is more
-            // than 1.4 times the spacing, it is capped.
+            // than 1.4 times the spacing plus two edge distances, it is capped there.
             if (msp.v + 2 * ae.v > mNi.v) { 
                 mNi = new MyDouble(msp.dblUnit(mySecDimUnit) + 2 * ae.dblUnit(mySecDimUnit), mySecDimUnit);
             }
-            else if (mNi.v > 1.4 * msp.v) { 
+            else if (mNi.v > 1.4 * msp.v + 2 * ae.v) { 
                 mNi = new MyDouble(msp.dblUnit(mySecDimUnit) * 1.4 + 2 * ae.dblUnit(mySecDimUnit), mySecDimUnit);
             }
         }

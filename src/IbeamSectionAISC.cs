@@ -217,7 +217,7 @@ namespace steeldesign
                     return 1;
                 } else {
                     double Afl = 2 * bf.v * tf.v;             //two flanges
-                    double Ax = tw.v * be;
+                    double Ax = tw.v * (be + 2 * rr.v);     //effective web and the web beside the fillets
                     double Ac = 4 * rr.v * rr.v * (1-Math.PI/4); //four corners
                     return (Afl + Ax + Ac) / A.v;
                 }

@@ -173,8 +173,8 @@ namespace steeldesign{
 			mlamda_rf_axial = 0.56 * mroot_EFy;
 			mlamda_rw_axial = 1.49 * mroot_EFy;
 
-			// Flange slenderness uses half the flange width, bf/2/tf.
-			mlamda_f = this.bf.v / 2 / this.tf.v;
+			// A channel flange is an unstiffened element of the full flange width, bf/tf.
+			mlamda_f = this.bf.v / this.tf.v;
 			mlamda_w = h / this.tw.v;
 		}
 		
@@ -237,7 +237,7 @@ namespace steeldesign{
 
 		double Qs {
 			get {
-				double flangeslender = bf.v / 2 / tf.v;
+				double flangeslender = bf.v / tf.v;
 			
 				// determine flange and web slenderness
 				if (flangeslender <= 0.56 * mroot_EFy) {
@@ -278,11 +278,11 @@ namespace steeldesign{
 				return 1.0d;
 			
 			double lessoneAflange = 2.0d*bf.v*tf.v;
-			double lessoneAwebedges = rtw * bedound;
+			double lessoneAwebedges = rtw * (bedound + 2.0 * rr.v);
 			double lessoneflngfillt = 2.0 * rr.v * rr.v*(1.0 - Math.PI / 4.0);
 
-			// The effective area is flanges plus the effective web plus the fillet corners, as a
-			// fraction of the gross area.
+			// The effective area is flanges plus the effective web, the web beside the fillets and
+			// the fillet corners, as a fraction of the gross area.
 			return  (lessoneAflange + lessoneAwebedges + lessoneflngfillt)/ A.v;
 
 			

@@ -133,9 +133,8 @@ namespace steeldesign
 
             //shear lag per AS4600:2018 clause G5.2
             Du = (B.v * B.v + 2 * B.v * H.v) / (4 * (B.v + H.v));
-            // Du/Ls must stay below 1. With Ls <= Du, c is zero or negative and the fracture term
-            // no longer governs sensibly. Ls=0 divides by zero.
-            c = 1 - (Du / Ls);
+            // c is floored at zero, so Ls <= Du (Ls = 0 among them) leaves no net-section capacity.
+            c = Math.Max(0, 1 - (Du / Ls));
 
             // Yielding (0.9) and net fracture (0.75) are compared, and the smaller governs. The
             // net area removes the slot width tslot times t from each of the two slotted walls.
@@ -144,8 +143,7 @@ namespace steeldesign
 
         public double phiPntGross(double Fy, double Fu)
         {
-            // This is gross tension with no shear lag or slot, used only as the axial capacity in
-            // the interaction.
+            // This is gross tension with no shear lag or slot.
             return Math.Min((Ag.v * 0.9 * Fy), (0.75 * Fu * Ag.v));
         }
 
@@ -485,7 +483,7 @@ namespace steeldesign
             if (Pu < 0)
             {
                 phiPnt = new MyDouble(dphiPnt(Ls, tslot), Unit.N); //tension
-                phiPn_flexBuckling = phiPntGross(mFy, mFu);          //gross tension capacity used in the interaction
+                phiPn_flexBuckling = phiPnt.v;          //net-section tension capacity used in the interaction
                 // Only the capacity matching the load sign is kept. The other is reset so stale
                 // values from a previous call are not shown.
                 phiPnc = new MyDouble(); //leave as zero

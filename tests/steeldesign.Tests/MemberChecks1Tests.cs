@@ -127,21 +127,33 @@ namespace steeldesign.Tests
                 Assert.Equal(0.459, Ratio(app, "txtreport"), 3);
             }
             // Slender web (E7-17): h/tw = (600-2*25)/5 = 110 > 1.49*sqrt(E/Fy) = 35.87; be = 1.92*5*24.077*
-            // (1 - 0.34/110*24.077) = 213.94 mm; Aeff = 2*200*15 + 5*213.94 + 4*(1-pi/4)*10^2 = 7155.5 mm2;
-            // phiPn = 0.9*345*7155.5 = 2221.8 kN; 1500/2221.8 = 0.675.
+            // (1 - 0.34/110*24.077) = 213.94 mm; Aeff = 2*200*15 + 5*(213.94 + 2*10) + 4*(1-pi/4)*10^2 = 7255.5 mm2
+            // (the web beside the fillets counts in full); phiPn = 0.9*345*7255.5 = 2252.8 kN; 1500/2252.8 = 0.666.
             using (var app = Start("iBeams_img", "I600,WIDE_FLANGE,mm,600,200,15,5,10"))
             {
                 Run(app, "btndesign", "edPu", "1500", "edLx", "0", "edLy", "0", "edLbxx", "1", "edCb", "1");
-                Assert.Equal(0.675, Ratio(app, "txtreport"), 3);
+                Assert.Equal(0.666, Ratio(app, "txtreport"), 3);
             }
             // Channel, h/tw = (450-50)/5 = 80 (compact in flexure), two fillets: be = 1.92*5*24.077*(1 -
-            // 0.34/80*24.077) = 207.49 mm; Aeff = 2*100*15 + 5*207.49 + 2*(1-pi/4)*10^2 = 4080.4 mm2;
-            // phiPn = 0.9*345*4080.4 = 1267.0 kN; 1000/1267.0 = 0.789.
+            // 0.34/80*24.077) = 207.49 mm; Aeff = 2*100*15 + 5*(207.49 + 2*10) + 2*(1-pi/4)*10^2 = 4180.4 mm2;
+            // phiPn = 0.9*345*4180.4 = 1298.0 kN; 1000/1298.0 = 0.770.
             using (var app = Start("channels_img", "C450,CHANNEL,mm,450,100,15,5,10"))
             {
                 Run(app, "btnDesign", "edPu", "1000", "edLx", "0", "edLy", "0", "edLbxx", "1", "edCb", "1");
-                Assert.Equal(0.789, Ratio(app, "designRatio"), 3);
+                Assert.Equal(0.770, Ratio(app, "designRatio"), 3);
             }
+        }
+
+        [Fact]
+        public void ChannelFlangeSlendernessTakesTheFullWidth()
+        {
+            // C200x90: bf/tf = 90/8 = 11.25 lies between 0.38 and 1.0*sqrt(E/Fy) (9.149, 24.077), noncompact
+            // (bf/2tf = 5.6 would pass it as compact: 30/58.692 = 0.511). Zx = 8*90*192 + 6*184^2/4 = 189024 mm3,
+            // Sx = (90*200^3 - 84*184^3)/12/100 = 163935 mm3; Mp = 65.213, 0.7*Fy*Sx = 39.590 kNm;
+            // Mn = 65.213 - 25.623*(11.25-9.149)/(24.077-9.149) = 61.608 kNm; 30/(0.9*61.608) = 0.541.
+            using var app = Start("channels_img", "C200x90,CHANNEL,mm,200,90,8,6,0");
+            Run(app, "btnDesign", "edPu", "0", "edLx", "1", "edLy", "1", "edMux", "30", "edLbxx", "0.1", "edCb", "1");
+            Assert.Equal(0.541, Ratio(app, "designRatio"), 3);
         }
 
         [Fact]

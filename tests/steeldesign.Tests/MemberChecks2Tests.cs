@@ -79,19 +79,21 @@ namespace steeldesign.Tests
         {
             // RHS 200x100x6 (Ag = 3143.3, t = 5.58), Ls = 150, slot 10 mm: x = (B^2 + 2BH)/(4(B+H)) = 41.67,
             // U = 1 - 41.67/150 = 0.7222; An = Ag - 2*10*t = 3031.7; phiPnt = 0.75*450*0.7222*3031.7 = 738.97 kN.
-            // The interaction takes the gross value min(0.9*345, 0.75*450)*Ag = 975.99 kN: 100/975.99/2 = 0.05.
+            // The interaction takes this net value (the gross 975.99 kN would give 0.05): 100/738.97/2 = 0.07.
             using var app = Open(Rhs, "HSS200x100x6,RECTANG_TUBE,200,100,6");
             app.Phone.Type("results_pu", "100");
             Assert.False(Shown(app, "results_slotlength"));
-            Assert.Equal("0.05 <1.0, pass", Design(app, RhsGo, "show_ratio", "results_pu", "-100", "results_slotlength", "150", "results_tslot", "10"));
+            Assert.Equal("0.07 <1.0, pass", Design(app, RhsGo, "show_ratio", "results_pu", "-100", "results_slotlength", "150", "results_tslot", "10"));
             Assert.True(Shown(app, "results_slotlength") && Shown(app, "results_tslot"));
             Assert.Equal(738.970, Figure(app, RhsReport, "ΦPnt"), 2);
+            // Ls = 0 <= x leaves no net section, so the member fails.
+            Assert.EndsWith(">1.0, fail", Design(app, RhsGo, "show_ratio", "results_slotlength", "0"));
 
             // CHS 100x5 (A = 1392.9, t = 4.65), Ls = 120 < 1.3D: U = 1 - (100/pi)/120 = 0.7347;
-            // An = A - 2*10*t = 1299.9; phiPnt = 0.75*450*0.7347*1299.9 = 322.35 kN; gross 432.50 kN: 100/432.50 = 0.231.
+            // An = A - 2*10*t = 1299.9; phiPnt = 0.75*450*0.7347*1299.9 = 322.35 kN (not the gross 432.50 kN): 100/322.35 = 0.31.
             using var chs = Open(Chs, "P100x5,CIRC_TUBE,100,100,5");
             Assert.False(Shown(chs, "edLs_CHSDesignFrag"));
-            Assert.Equal("0.231 <1.0, pass", Design(chs, ChsGo, "tvDesignResult_CHSDesignFrag",
+            Assert.Equal("0.31 <1.0, pass", Design(chs, ChsGo, "tvDesignResult_CHSDesignFrag",
                 "edPu_CHSDesignFrag", "-100", "edLs_CHSDesignFrag", "120", "edTslot_CHSDesignFrag", "10"));
             Assert.Contains("\ntvLs_CHSDesignFrag TextView: Connection length L", chs.Phone.Screen());
             Assert.Equal(322.346, Figure(chs, ChsReport, "ΦPnt"), 2);
@@ -128,7 +130,8 @@ namespace steeldesign.Tests
             // Imperial, Fy = 50 ksi = 344.74 MPa, Fu = 58 ksi = 399.90 MPa; CHS 100x5 (A = 1392.9 mm2, r = 33.75, Z = 42310).
             // KL = 10 ft = 3048 mm: KL/r = 90.31, Fe = 242.0 MPa, Fcr = 189.9 MPa, phiPn = 238.09 kN = 53.53 kip;
             // phiMn = 0.9*344.74*42310 = 13.127 kNm = 9.682 kip-ft; 20/53.53 + 8/9 * 3/9.682 = 0.649.
-            // Tension -20 kip, no moment: gross min(0.9*50, 0.75*58 = 43.5 ksi, Fu governs) * 2.159 in2 = 93.92 kip; 20/93.92 = 0.213.
+            // Tension -20 kip, no moment, Ls = 6 in >= 1.3D so U = 1: An = A - 2*0.5*t = 1274.8 mm2;
+            // 0.75*399.90*1274.8 = 382.34 kN = 85.96 kip < 0.9*344.74*1392.9 = 432.17 kN; 20/85.96 = 0.233.
             using var app = Open(Chs, "P100x5,CIRC_TUBE,100,100,5");
             app.Phone.Menu("menu_settings");
             app.Phone.Pick("unit_key", 1);
@@ -138,7 +141,7 @@ namespace steeldesign.Tests
             Assert.Equal("0.649 <1.0, pass", Design(app, ChsGo, "tvDesignResult_CHSDesignFrag",
                 "edPu_CHSDesignFrag", "20", "edMuxx_CHSDesignFrag", "3", "edLb_CHSDesignFrag", "10"));
             Assert.Contains("ΦPnc = 53.526 kip", app.Text(ChsReport));
-            Assert.Equal("0.213 <1.0, pass", Design(app, ChsGo, "tvDesignResult_CHSDesignFrag",
+            Assert.Equal("0.233 <1.0, pass", Design(app, ChsGo, "tvDesignResult_CHSDesignFrag",
                 "edPu_CHSDesignFrag", "-20", "edMuxx_CHSDesignFrag", "0", "edLs_CHSDesignFrag", "6", "edTslot_CHSDesignFrag", "0.5"));
         }
 

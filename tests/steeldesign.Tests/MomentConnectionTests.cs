@@ -107,11 +107,11 @@ namespace steeldesign.Tests
         {
             using var app = Open("bolt8_img");
             double N = d + 2 * pitch + 2 * edge, B = 400, P = 500e3;
-            // Concentric: bearing on the footprint d x bf, DG1 lambda*n'.
+            // Concentric: bearing on the footprint d x bf (sqrt(A2/A1) = 1.5), DG1 lambda*n'.
             Enter(app, Ext, "0 500 50 600 600 400 400 200 300");
             app.Phone.Tap("btn_report");
             string r = app.Text("tvreport");
-            double Ap = d * bf, e0 = Math.Min(600 - d, 600 - bf) / 2, Pa = 0.65 * Ap * Math.Min(1.7 * 28, 0.85 * 28 * Math.Min(2, (bf + e0) * (d + e0) / Ap));
+            double Ap = d * bf, e0 = Math.Min(600 - d, 600 - bf) / 2, Pa = 0.65 * Ap * Math.Min(1.7 * 28, 0.85 * 28 * Math.Min(2, Math.Sqrt((bf + e0) * (d + e0) / Ap)));
             double x = 4 * P / Pa * d * bf / Math.Pow(d + bf, 2), ln = Math.Min(1, 2 * Math.Sqrt(x) / (1 + Math.Sqrt(1 - x))) * Math.Sqrt(d * bf) / 4;
             Near(ln, Num(r, "Yield line distance, λn"));
             Near(ln * Math.Sqrt(2 * P / 0.9 / Fy / bf / d), Num(r, "Minimum base plate thickness, t"));
@@ -150,6 +150,10 @@ namespace steeldesign.Tests
             r = app.Text("tvreport");
             Near(2 * d, Num(r, "Base plate dimension, Bi"));
             Near(1.4 * 2 * d + 2 * edge, Num(r, "Base plate dimension, Ni"));
+            // Below that cap N stays as typed.
+            Enter(app, "edNi", "900");
+            app.Phone.Tap("btn_report");
+            Near(900, Num(app.Text("tvreport"), "Base plate dimension, Ni"));
         }
 
         [Fact]

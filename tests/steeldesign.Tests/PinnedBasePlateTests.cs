@@ -101,6 +101,8 @@ namespace steeldesign.Tests
             // Ab = 285.023, 2 bolts, ΦFnv = 0.6*620 = 372, ΦFnt = 0.75*620 = 465.
             // Compression: friction takes 0.4*500 of the 300 kN shear: fv = 100000/570.046 = 175.42, ratio bare.
             Assert.Equal("0.47", Ratio(Design(app, W2, "500", "300", "400", "500", "350", "400", "100")));
+            // Shear the other way: friction takes the same 200 kN off its magnitude.
+            Assert.Equal("0.47", Ratio(Design(app, W2, "500", "-300")));
             // Tension 10, shear 100: fv = 175.42, Ft = 1.3*465 - 175.42/372*465 = 385.22, ft = 17.54.
             Assert.Equal("0.47 (shear), PASS", Ratio(Design(app, W2, "-10", "100")));
             // Tension 500: ft = 877.12 against 465.
