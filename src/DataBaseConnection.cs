@@ -179,9 +179,9 @@ namespace steeldesign
             public void InsertOrUpdate(Shape shape)
             {
                 //should work to Insert or Update the row if it already existed   
-                var existing = from s in Table<Shape>() where s.shape_name.Equals(shape.shape_name) select s; 
-                // With no row of this name the shape is inserted as a new row, and its _id is
-                // filled in by AutoIncrement.
+                var existing = from s in Table<Shape>() where s.country_code.Equals(shape.country_code) where s.shape_type.Equals(shape.shape_type) where s.shape_name.Equals(shape.shape_name) select s; 
+                // With no row of this library, type and name the shape is inserted as a new row, and
+                // its _id is filled in by AutoIncrement.
                 if(existing.Count() > 0 )
                 {
                     foreach(Shape s in existing)

@@ -61,13 +61,13 @@ namespace steeldesign
 			return keyValues;
 
 		}
-		public async void Addshape(Shape shape)
+		public void Addshape(Shape shape)
 		{
 			InsertAsync(shape).Wait();
 
 		}
 
-		public async void DelSecByName(string secname)
+		public void DelSecByName(string secname)
 		{
 
 			// A null name deletes nothing.
@@ -86,7 +86,7 @@ namespace steeldesign
 			}
 		}
 
-		public async void DelUserdefSections()
+		public void DelUserdefSections()
 		{
 			// Only rows whose country code is "USERDEF" are removed.
 			var sections = Table<Shape>().Where(r => r.country_code.Equals("USERDEF"));
@@ -102,7 +102,7 @@ namespace steeldesign
 		/// Matches by name alone, so rows with that name in every country and section type are
 		/// renamed. Rows whose _id is 0 keep the old name.
 		/// </summary>
-		public async void renameshape(string oldName, string newName)
+		public void renameshape(string oldName, string newName)
 		{
 			var shape = Table<Shape>().Where(s => s.shape_name.Equals(oldName));
 			if (shape.CountAsync().Result > 0)
@@ -122,12 +122,12 @@ namespace steeldesign
 		}
 
 		//Insert or Update Shape
-		public async void InsertOrUpdateAsync(Shape shape)
+		public void InsertOrUpdateAsync(Shape shape)
 		{
 
-			// Matches by name alone. Each matching row with a nonzero _id is overwritten with the
-			// same incoming values, and shape._id ends up as the last such row's id.
-			var qresult = Table<Shape>().Where(s => s.shape_name.Equals(shape.shape_name));
+			// Matches by library, type and name. Each matching row with a nonzero _id is overwritten
+			// with the same incoming values, and shape._id ends up as the last such row's id.
+			var qresult = Table<Shape>().Where(s => s.country_code.Equals(shape.country_code)).Where(s => s.shape_type.Equals(shape.shape_type)).Where(s => s.shape_name.Equals(shape.shape_name));
 			if (qresult.CountAsync().Result > 0)
 			{
 				var oldshape = qresult.ToListAsync().Result;
@@ -148,7 +148,7 @@ namespace steeldesign
 
 
 		//Insert or Ignore if Exists
-		public async void InsertOrIgnoreAsync(Shape shape)
+		public void InsertOrIgnoreAsync(Shape shape)
 		{
 
 			var qresult = Table<Shape>().Where(s => s.shape_name.Equals(shape.shape_name));

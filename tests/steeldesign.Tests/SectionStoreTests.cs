@@ -35,16 +35,18 @@ namespace steeldesign.Tests
 
                 db.InsertOrUpdate(S("AISC", "W", "W2", "9"));
                 db.InsertOrUpdate(S("AISC", "W", "W3", "7"));
+                db.InsertOrUpdate(S("AISC", "C", "W2", "6")); // the same name in another type is a row of its own
                 Assert.Equal("9", db.QuerySectionProperties("AISC", "W", "W2").D);
+                Assert.Equal("6", db.QuerySectionProperties("AISC", "C", "W2").D);
                 Assert.Equal(new[] { "W1", "W1", "W2", "W3" }, db.QueryAllShapeName("AISC", "W").OrderBy(n => n));
 
                 db.renameshape("W3", "W4");
                 Assert.Equal("7", db.QuerySectionProperties("AISC", "W", "W4").D);
                 Assert.DoesNotContain("W3", db.QueryAllShapeName("AISC", "W"));
 
-                var c1 = db.QueryAllshapes("AISC", "C").Single();
+                var c1 = db.QueryAllshapes("AISC", "C").Single(x => x.shape_name == "C1");
                 db.DelSecByID(c1._id);
-                Assert.Empty(db.QueryAllshapes("AISC", "C"));
+                Assert.Equal(new[] { "W2" }, db.QueryAllShapeName("AISC", "C"));
 
                 db.DelSecByName("W1");
                 Assert.Equal(new[] { "W2", "W4" }, db.QueryAllShapeName("AISC", "W").OrderBy(n => n));
@@ -76,7 +78,9 @@ namespace steeldesign.Tests
 
             db.InsertOrUpdateAsync(S("AISC", "W", "b", "9"));
             db.InsertOrUpdateAsync(S("AISC", "W", "e", "6"));
+            db.InsertOrUpdateAsync(S("EN", "W", "b", "7"));
             Assert.Equal("9", db.QuerySectionPropertiesAsync("AISC", "W", "b").D);
+            Assert.Equal("7", db.QuerySectionPropertiesAsync("EN", "W", "b").D);
             Assert.Contains("e", names());
 
             db.renameshape("c", "d");
