@@ -71,6 +71,10 @@ namespace steeldesign
 			spinShape.ItemSelected += delegate(object sender, AdapterView.ItemSelectedEventArgs e){
 				saveSpinItemSelection ();
 			};
+			// Attached once here, not each time PopulateSpinner refills the list.
+			spinShape.ItemSelected += delegate(object sender, AdapterView.ItemSelectedEventArgs e){
+				ShowSection();
+			};
 			//interface for show design report button
 			Button btnShowDesign = (Button) fview.FindViewById (Resource.Id.btnShowDesign);
 			btnShowDesign.Click += delegate(object sender, EventArgs e){
@@ -116,11 +120,6 @@ namespace steeldesign
 			adapter.SetDropDownViewResource(Resource.Layout.support_simple_spinner_dropdown_item);
 			Spinner spinShape = fview.FindViewById<Spinner> (Resource.Id.spinnerSection);
 			spinShape.Adapter = adapter;
-			// Another handler is attached on every call, so repeated UpdateUI calls stack up
-			// ShowSection runs per selection.
-			spinShape.ItemSelected += delegate(object sender, AdapterView.ItemSelectedEventArgs e){
-				ShowSection();
-			};
 		}
 
 		public override void OnCreateOptionsMenu (IMenu menu, MenuInflater inflater){
@@ -144,10 +143,9 @@ namespace steeldesign
 				String minusdialogFragmentTag = "minusdialogfragtag";
 				FragmentManager fm = Activity.SupportFragmentManager;
 				Android.Support.V4.App.Fragment prevdialog = fm.FindFragmentByTag(minusdialogFragmentTag);
-				// The transaction is never committed, so the earlier dialog is not actually
-				// removed.
+				// An earlier dialog still added under the tag is removed first.
 				if ((prevdialog != null) && prevdialog.IsAdded){
-					fm.BeginTransaction().Remove(prevdialog);
+					fm.BeginTransaction().Remove(prevdialog).Commit();
 				}
 				FragmentDialogMinusSection fdms1 = FragmentDialogMinusSection.NewInstance(SelectedSection);
 				fdms1.Show(fm,minusdialogFragmentTag);
@@ -206,6 +204,7 @@ namespace steeldesign
 					return new AngleSectionLongSideCon_aisc (shp1.shape_name, H1, B2, Tw1, rr1);
 				} catch (FormatException e) {
 					Util.LogInfo (tag, e.ToString ());
+					Toast.MakeText (this.Activity, Resource.String.error_section_data, ToastLength.Short).Show ();
 					return null;
 				}
 		}
@@ -219,6 +218,8 @@ namespace steeldesign
 			}
 			//search section properties from database
 			mDesignSec = GetSectionParam(SelectedSection);
+			if (mDesignSec == null)
+				return;
 			//reference textviews
 			TextView txtshape = (TextView)fview.FindViewById (Resource.Id.txtShape);
 			TextView txta = (TextView)fview.FindViewById (Resource.Id.txta);

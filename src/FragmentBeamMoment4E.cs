@@ -132,12 +132,13 @@ namespace steeldesign
                     string minustag = "minusdialogfragtag";
                     Android.Support.V4.App.FragmentManager fm = Activity.SupportFragmentManager;
                     Android.Support.V4.App.Fragment fragment = fm.FindFragmentByTag(minustag);
-                    // Any dialog still shown under this tag is marked for removal before a new one
-                    // is created. Only one minus-section dialog is meant to exist.
+                    // Any dialog still shown under this tag is removed before a new one is created.
+                    // Only one minus-section dialog is meant to exist.
                     if (fragment != null && fragment.IsAdded)
                     {
                         Android.Support.V4.App.FragmentTransaction ft = fm.BeginTransaction();
                         ft.Remove(fragment);
+                        ft.Commit();
                     }
 
                     FragmentDialogMinusSection newFragment = FragmentDialogMinusSection.NewInstance(SelectedSection);
@@ -345,7 +346,15 @@ namespace steeldesign
                 return false;
             }
             //load beam section dimensions from database
-            GetBeamSecDim();
+            try
+            {
+                GetBeamSecDim();
+            }
+            catch (FormatException)
+            {
+                Toast.MakeText(Activity, Resource.String.error_section_data, ToastLength.Short).Show();
+                return false;
+            }
 
             ////get other input
             if (!ReadInputOK()) return false;

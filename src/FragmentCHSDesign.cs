@@ -106,6 +106,11 @@ namespace steeldesign
             {
                 saveSpinItemSelection();
             };
+            // Attached once here, not each time PopulateSpinner refills the list.
+            spin.ItemSelected += delegate
+            {
+                ShowSection();
+            };
 
             //button
             Button btn = fview.FindViewById<Button>(Resource.Id.btnDesignCalc_CHSDesignFrag);
@@ -180,7 +185,7 @@ namespace steeldesign
                     // Any earlier dialog with the same tag is removed before a new one is shown.
                     if (oldAlert != null && oldAlert.IsAdded)
                     {
-                        manager.BeginTransaction().Remove(oldAlert);
+                        manager.BeginTransaction().Remove(oldAlert).Commit();
                     }
                     FragmentDialogMinusSection minus = FragmentDialogMinusSection.NewInstance(SelectedSection);
                     minus.Show(manager, fragtag);
@@ -199,8 +204,8 @@ namespace steeldesign
 
 
         /// <summary>
-        /// Each call creates a new adapter and adds a further ItemSelected handler, so ShowSection
-        /// can run several times per selection after repeated resumes.
+        /// Each call creates a new adapter; the ItemSelected handler that shows the section is
+        /// attached once, in OnCreateView.
         /// </summary>
         public void PopulateSpinner()
         {
@@ -211,11 +216,6 @@ namespace steeldesign
 
             Spinner spin = fview.FindViewById<Spinner>(Resource.Id.spnSelectSec_CHSDesignFrag);
             spin.Adapter = adapter;
-
-            spin.ItemSelected += delegate
-            {
-                ShowSection();
-            };
         }
 
 
@@ -244,6 +244,7 @@ namespace steeldesign
                 catch (FormatException e)
                 {
                     Util.LogInfo(tag, e.ToString());
+                    Toast.MakeText(base.Activity, Resource.String.error_section_data, ToastLength.Short).Show();
                 }
                 return null;
             }
@@ -261,6 +262,10 @@ namespace steeldesign
             }
 
             mDesignSec = GetSectionParam(SelectedSection);
+            if (mDesignSec == null)
+            {
+                return;
+            }
 
             TextView tvShapeName = (TextView)fview.FindViewById(Resource.Id.tvShapeName_CHSDesignFrag);
             TextView tvAISCD = (TextView)fview.FindViewById(Resource.Id.tvAISCD_CHSDesignFrag);

@@ -33,9 +33,9 @@ namespace steeldesign{
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
             Util.LogInfo(tag, "oncreateview...");
-            // On recreation the cached _view is returned. After process death it is null, because
-            // _view is an instance field.
-            if (savedInstanceState != null) //bundle != null, didn't restart the app (e.g. screen rotate)
+            // On recreation the cached _view is returned when this instance still holds one; a new
+            // instance, after a rotation or process death, builds its view again.
+            if (savedInstanceState != null && _view != null) //bundle != null, didn't restart the app (e.g. screen rotate)
             {
                 Util.LogInfo(tag, "bundle not null");
                 return _view;

@@ -98,6 +98,11 @@ namespace steeldesign
                 Util.LogInfo(tag, "beam spinner saved");
                 saveSpinItemSelection();
             });
+            // Attached once here, not each time PopulateSpinner refills the list.
+            spin.ItemSelected += ((object sender, AdapterView.ItemSelectedEventArgs e) =>
+            {
+                showSection();
+            });
 
             Button btn = fview.FindViewById<Button>(Resource.Id.btndesign);
             btn.Click += ((sender, e) =>
@@ -134,9 +139,8 @@ namespace steeldesign
                 Android.Support.V4.App.Fragment dlgFrag = fragManager.FindFragmentByTag(tagminus);
                 if (dlgFrag != null && dlgFrag.IsAdded)
                 {
-                    // This transaction is never committed, so the old dialog stays added. Show
-                    // then adds another dialog under the same tag.
-                    fragManager.BeginTransaction().Remove(dlgFrag);
+                    // The old dialog is removed, so Show adds the only dialog under the tag.
+                    fragManager.BeginTransaction().Remove(dlgFrag).Commit();
                 }
                 FragmentDialogMinusSection minusfragmentdialog = FragmentDialogMinusSection.NewInstance(this.SelectedSection);
                 minusfragmentdialog.Show(fragManager, tagminus);
@@ -160,13 +164,6 @@ namespace steeldesign
             Spinner spin = fview.FindViewById<Spinner>(Resource.Id.ibeam_spin);
             spin.Adapter = colSpinnerAdapter;
 
-            // Each call adds another handler, so after several resumes showSection runs several
-            // times for one selection.
-            spin.ItemSelected += ((object sender, AdapterView.ItemSelectedEventArgs e) =>
-            {
-                showSection();
-            });
-
         }
 
 		// show section
@@ -177,9 +174,13 @@ namespace steeldesign
             {
                 return;
             }
-            // GetSectionParam returns null when a stored dimension does not parse. The accesses
-            // below then throw.
+            // GetSectionParam returns null when a stored dimension does not parse. Nothing is
+            // shown then.
             mDesignSec = GetSectionParam(SelectedSection);
+            if (mDesignSec == null)
+            {
+                return;
+            }
 			TextView textViewShapeName = (TextView)fview.FindViewById(Resource.Id.txtcsname);
 			TextView textViewDepth = (TextView)fview.FindViewById(Resource.Id.edDepth);
 			TextView textViewBf = (TextView)fview.FindViewById(Resource.Id.edBf);
@@ -215,7 +216,7 @@ namespace steeldesign
                 return;
             }
             mDesignSec = GetSectionParam(SelectedSection);
-            if (!GetDesignForces()) { return; }
+            if (mDesignSec == null || !GetDesignForces()) { return; }
 
             //design report
             TextView textViewStep1 = (TextView)fview.FindViewById(Resource.Id.txtreport);
@@ -437,6 +438,7 @@ namespace steeldesign
             catch (FormatException ef)
             {
                 Util.LogInfo(tag, ef.ToString());
+                Toast.MakeText(Activity, Resource.String.error_section_data, ToastLength.Short).Show();
                 return null;
             }
         }

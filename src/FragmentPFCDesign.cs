@@ -33,6 +33,11 @@ namespace steeldesign
 				resetReport(fview);
 			};
 
+			// Attached once here, not each time PopulateSpinner refills the list.
+			fview.FindViewById<Spinner> (Resource.Id.spinnerSection).ItemSelected += (sender, e) => {
+				showSection ();
+			};
+
 			fview.FindViewById<Spinner>(Resource.Id.spinnerSection).ItemSelected+= (object c, Android.Widget.AdapterView.ItemSelectedEventArgs d) => {
 				saveSpinItemSelection();
 			};
@@ -125,12 +130,12 @@ namespace steeldesign
 					string deletesecdialogfragtag = "minusdialogfragtag";
 					FragmentManager fm = Activity.SupportFragmentManager;
 					Android.Support.V4.App.Fragment toPop = fm.FindFragmentByTag (deletesecdialogfragtag);
-					// Removing the transaction is never committed, so an existing dialog is not
-					// removed by this step.
+					// An existing dialog is removed before the new one is shown.
 					if (toPop != null)
 						if (toPop.IsAdded) {
 							var tran = fm.BeginTransaction ();
 							tran.Remove (toPop);
+							tran.Commit ();
 						}
 					DialogFragment newFragment = FragmentDialogMinusSection.NewInstance (SelectedSection);
 					newFragment.Show (fm, deletesecdialogfragtag);
@@ -208,6 +213,8 @@ namespace steeldesign
 
 			//display section, which also serves to confirm that there is database connection
 			mDesignSec = GetSectionParam(SelectedSection);
+			if (mDesignSec == null)
+				return;
 
 			TextView secname = (TextView)fview.FindViewById (Resource.Id.sectionname);
 			TextView secD = (TextView)fview.FindViewById (Resource.Id.secD);
@@ -267,7 +274,7 @@ namespace steeldesign
 			// are used.
 			mDesignSec = GetSectionParam(SelectedSection);
 
-			if (!GetDesignForces ()) {
+			if (mDesignSec == null || !GetDesignForces ()) {
 				return ;
 			}
 
@@ -343,6 +350,7 @@ namespace steeldesign
 				return new PFCBeamDesignAISC (shape.shape_name, D, Bt, Tw, Tt, Rr, Fy);
 			} catch (FormatException e) {
 				Util.LogInfo(tag, e.ToString());
+				Toast.MakeText (Activity, Resource.String.error_section_data, ToastLength.Short).Show ();
 				return null;
 			}
 		}
@@ -376,12 +384,6 @@ namespace steeldesign
 			Spinner itemspinner = fview.FindViewById<Spinner> (Resource.Id.spinnerSection);
 
 			itemspinner.Adapter = itemSpinnerAdapter;
-
-			// Each call adds another handler, so repeated resumes call showSection several times
-			// per selection.
-			itemspinner.ItemSelected += (sender, e) => {
-				showSection ();
-			};
 		}
 			
 		void RestoreTextViews ()

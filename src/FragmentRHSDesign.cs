@@ -65,12 +65,12 @@ namespace steeldesign
                 var transaction = Activity.SupportFragmentManager;
                 var fragprev = transaction.FindFragmentByTag(fdtag);
                 // Any earlier copy of the dialog is removed before a new one is shown under the
-                // same tag. The removal transaction is never committed, however.
+                // same tag.
                 if (fragprev != null)
                 {
                     if (fragprev.IsAdded)
                     {
-                        transaction.BeginTransaction().Remove(fragprev);
+                        transaction.BeginTransaction().Remove(fragprev).Commit();
                     }
                 }
                 FragmentDialogMinusSection fragment = FragmentDialogMinusSection.NewInstance(SelectedSection);
@@ -88,9 +88,8 @@ namespace steeldesign
         {
             Util.LogInfo(tag, "oncreateview fired...");
             // When state is being restored, the view built earlier is handed back as-is, without
-            // re-inflating or re-wiring handlers. On a fresh instance fview is still null here, so
-            // this returns null.
-            if (savedInstanceState != null)
+            // re-inflating or re-wiring handlers. A fresh instance has no view yet and builds it.
+            if (savedInstanceState != null && fview != null)
             {
                 return fview;
             }
@@ -131,6 +130,11 @@ namespace steeldesign
             PopulateSpinner();
             ShowSection();
             SetToolbarTitle();
+            // Attached once here, not each time PopulateSpinner refills the list.
+            fview.FindViewById<Spinner>(Resource.Id.spin_secname).ItemSelected += delegate
+            {
+                ShowSection();
+            };
             // This handler is attached after PopulateSpinner, so the first automatic selection
             // also saves a position.
             fview.FindViewById<Spinner>(Resource.Id.spin_secname).ItemSelected += delegate
@@ -149,7 +153,7 @@ namespace steeldesign
                 sh = connection.QuerySectionProperties(SecLib, MyConstants.RECTANG_TUBE, secname);
             }
             // All three dimensions share the unit stored with the shape. A malformed number gives
-            // null, which showDesignResult checks for but ShowSection does not.
+            // a toast and null, which ShowSection and showDesignResult check for.
             try
             {
                 MyDouble D = new MyDouble(double.Parse(sh.D), (Unit)Enum.Parse(typeof(Unit), sh.unit));
@@ -160,6 +164,7 @@ namespace steeldesign
             catch (FormatException e)
             {
                 Util.LogInfo(tag, e.ToString());
+                Toast.MakeText(Activity, Resource.String.error_section_data, ToastLength.Short).Show();
                 return null;
             }
         }
@@ -189,12 +194,6 @@ namespace steeldesign
             adapters.SetDropDownViewResource(Resource.Layout.support_simple_spinner_dropdown_item);
             var spinsectype = fview.FindViewById<Spinner>(Resource.Id.spin_secname);
             spinsectype.Adapter = adapters;
-            // This adds one more ItemSelected handler every time the list is rebuilt, so
-            // ShowSection may run several times for a single selection.
-            spinsectype.ItemSelected += delegate
-            {
-                ShowSection();
-            };
         }
         private void RestoreTextViews()
         {
@@ -389,6 +388,10 @@ namespace steeldesign
             // The section is looked up again on every selection change, and the design check later
             // uses this cached object.
             mDesignSec = GetSectionParam(SelectedSection);
+            if (mDesignSec == null)
+            {
+                return;
+            }
             TextView tvName = fview.FindViewById<TextView>(Resource.Id.results_section);
             TextView tvserial = fview.FindViewById<TextView>(Resource.Id.section_serial);
             TextView tvJ = fview.FindViewById<TextView>(Resource.Id.section_area);

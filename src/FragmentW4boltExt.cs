@@ -116,7 +116,7 @@ namespace steeldesign
                     var prev = manager.FindFragmentByTag(ft);
                     if (prev != null)
                         if (prev.IsAdded)
-                            manager.BeginTransaction().Remove(prev);
+                            manager.BeginTransaction().Remove(prev).Commit();
                     var plobinfo = FragmentDialogMinusSection.NewInstance(SelectedSection);
                     plobinfo.Show(manager, ft);
                     return true;
@@ -196,7 +196,15 @@ namespace steeldesign
             // Section dimensions are read from the database before the fields so they are ready
             // for the geometry steps below. GetEditTextW4f must run before ReadInputOK, which
             // reads the ed* fields.
-            GetSecDimW2();
+            try
+            {
+                GetSecDimW2();
+            }
+            catch (FormatException)
+            {
+                Toast.MakeText(Activity, Resource.String.error_section_data, ToastLength.Short).Show();
+                return false;
+            }
 
             GetEditTextW4f();
             if (!ReadInputOK())

@@ -49,6 +49,13 @@ namespace steeldesign
 			// spinners
 			Spinner spin = (Spinner)fview.FindViewById(Resource.Id.w4_bolt_spn_secs);
 			spin.ItemSelected += new EventHandler<AdapterView.ItemSelectedEventArgs>(SpinnerHandler);
+			// Attached once here, not each time PopulateSpinner refills the list. An item was
+			// selected. You can retrieve the selected item using e.g. adapter.GetItem(e.Position)
+			spin.ItemSelected += (c, d) =>
+			{
+				GetDesignInput();
+				ShowSketchW4();
+			};
 			spin = (Spinner)fview.FindViewById(Resource.Id.w4_bolt_spn_bolt_dia);
 			spin.ItemSelected += new EventHandler<AdapterView.ItemSelectedEventArgs>(SpinnerHandler);
 			SetToolbarTitle();
@@ -104,10 +111,9 @@ namespace steeldesign
 					Android.Support.V4.App.Fragment prev = fm.FindFragmentByTag(tag);
 					if (prev != null)
 					{
-						// The Remove transaction is never committed, so the earlier dialog stays
-						// attached.
+						// An earlier dialog still attached is removed first.
 						if (prev.IsAdded)
-							fm.BeginTransaction().Remove(prev);
+							fm.BeginTransaction().Remove(prev).Commit();
 					}
 					FragmentDialogMinusSection newFragment = FragmentDialogMinusSection.NewInstance(SelectedSection);
 					newFragment.Show(fm, tag);
@@ -119,8 +125,8 @@ namespace steeldesign
 		}
 
 		/// <summary>
-		/// A new ItemSelected handler is added each time UpdateUI runs, so repeated resumes stack
-		/// up handlers on the same spinner.
+		/// Each UpdateUI gives the spinner a new adapter; its ItemSelected handlers are attached
+		/// once, in OnCreateView.
 		/// </summary>
 		void PopulateSpinner()
 		{
@@ -128,12 +134,6 @@ namespace steeldesign
 			adapter.SetDropDownViewResource(Resource.Layout.square_spinner_item);
 			Spinner spinner = fview.FindViewById<Spinner>(Resource.Id.w4_bolt_spn_secs);
 			spinner.Adapter = adapter;
-			// An item was selected. You can retrieve the selected item using e.g. adapter.GetItem(e.Position)
-			spinner.ItemSelected += (c, d) =>
-			{
-				GetDesignInput();
-				ShowSketchW4();
-			};
 		}
 
 		void PopulateSpinner_bolt_dia()
@@ -412,7 +412,15 @@ namespace steeldesign
 				Toast.MakeText(Activity, Resource.String.spinnerInvitation, ToastLength.Short).Show();
 				return false;
 			}
-			GetSecDimW2();
+			try
+			{
+				GetSecDimW2();
+			}
+			catch (FormatException)
+			{
+				Toast.MakeText(Activity, Resource.String.error_section_data, ToastLength.Short).Show();
+				return false;
+			}
 			GetEditTextW4();
 			if (!ReadInputOK())
 				return false;

@@ -57,6 +57,10 @@ namespace steeldesign
 			// The same handler serves both spinners. It also fires when a selection is restored,
 			// which saves the positions again and redraws.
 			wSecSpinner.ItemSelected += SpinnerHandler;
+			// Attached once here, not each time PopulateSpinner refills the list.
+			wSecSpinner.ItemSelected += (object sender, AdapterView.ItemSelectedEventArgs e) => {
+				ShowSketch();
+			}; 
 
 			// bolt diameter spinner
 			Spinner boltdia_spinner = fview.FindViewById<Spinner>(Resource.Id.spin_bolt_dia);
@@ -119,7 +123,7 @@ namespace steeldesign
 					//If non-null, we can remove the fragment and its state.
 					if (fragmentmin != null && fragmentmin.IsAdded )
 					{
-						fm_min.BeginTransaction().Remove(fragmentmin);
+						fm_min.BeginTransaction().Remove(fragmentmin).Commit();
 					}
 
 					// SelectedSection is null when the section spinner is empty.
@@ -163,10 +167,6 @@ namespace steeldesign
 			// bind the adapter to spinner
 			Spinner sInSpinner = fview.FindViewById<Spinner>(Resource.Id.w2bolt_SpinSection);
 			sInSpinner.Adapter = dataAdapter;
-
-			sInSpinner.ItemSelected += (object sender, AdapterView.ItemSelectedEventArgs e) => {
-				ShowSketch();
-			}; 
 		}
 
 		private void PopulateSpinner_bolt_dia()
@@ -387,7 +387,15 @@ namespace steeldesign
 			else
 			{
 				// Finding section properties and assign values
-				GetSecDim();
+				try
+				{
+					GetSecDim();
+				}
+				catch (FormatException)
+				{
+					Toast.MakeText(Activity, Resource.String.error_section_data, ToastLength.Short).Show();
+					return false;
+				}
 
 				GetEditText();
 				if (!ReadInputOK())

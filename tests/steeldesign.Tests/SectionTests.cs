@@ -104,6 +104,52 @@ namespace steeldesign.Tests
         }
 
         [Fact]
+        public void ImportedRowThatIsNotANumberGivesAToastOncePerPickOnEachScreen()
+        {
+            using var app = new App();
+            app.Phone.Tap("iBeams_img");
+            // The first row of each type holds a dimension that is not a number, the second is sound.
+            Import(app, "AISC,W1,WIDE_FLANGE,mm,203,203,203,11,11,7.2,", "AISC,W2,WIDE_FLANGE,mm,203,203,203,11,11,7.2,10",
+                "AISC,C1,CHANNEL,mm,200,75,75,10,10,6,", "AISC,C2,CHANNEL,mm,200,75,75,10,10,6,0",
+                "AISC,L1,ANGLE_UNEQUAL,mm,100,75,75,10,10,10,", "AISC,L2,ANGLE_UNEQUAL,mm,100,75,75,10,10,10,0",
+                "AISC,R1,RECTANG_TUBE,mm,200,100,100,6,6,6x,0", "AISC,R2,RECTANG_TUBE,mm,200,100,100,6,6,6,0",
+                "AISC,T1,CIRC_TUBE,mm,10o,100,100,5,5,5,0", "AISC,T2,CIRC_TUBE,mm,100,100,100,5,5,5,0");
+            app.Phone.Back();
+            string message = app.Phone.Activity.GetString(Resource.String.error_section_data);
+            var screens = new (string image, string spinner, string button)[]
+            {
+                ("iBeams_img", "ibeam_spin", "btndesign"), ("channels_img", "spinnerSection", "btnDesign"),
+                ("angle_eq_img", "spinnerSection", "btnShowDesign"), ("rhs_img", "spin_secname", "SubmitDesign"),
+                ("chs_img", "spnSelectSec_CHSDesignFrag", "btnDesignCalc_CHSDesignFrag"), ("bolt2_img", "w2bolt_SpinSection", "btnGo"),
+                ("bolt4_img", "w4_bolt_spn_secs", "w4_bolt_btn_show"), ("bolt8_img", "spinner_ColSection", "btn_report"),
+                ("beamMoment4E_img", "spinnerBeam", "btnDesign"),
+            };
+            foreach (var (image, spinner, button) in screens)
+            {
+                app.Phone.Tap(image);
+                int PickBadRow()
+                {
+                    app.Phone.Pick(spinner, 1);
+                    int before = app.Phone.Toasts.Count;
+                    app.Phone.Pick(spinner, 0);
+                    Assert.Equal(message, app.Phone.Toasts[^1]);
+                    return app.Phone.Toasts.Count - before;
+                }
+                int toasts = PickBadRow();
+                app.Phone.Tap(button);
+                Assert.Equal(message, app.Phone.Toasts[^1]);
+                // After the add dialog has refreshed the screen twice, a pick is still handled once.
+                for (int i = 0; i < 2; i++)
+                {
+                    app.Phone.Menu("menu_add_section");
+                    app.Phone.Back();
+                }
+                Assert.Equal(toasts, PickBadRow());
+                app.Phone.Back();
+            }
+        }
+
+        [Fact]
         public void DeleteInEachScreensSectionMenuRemovesTheSectionAndCancelKeepsIt()
         {
             using var app = new App();
