@@ -116,15 +116,7 @@ namespace steeldesign.Tests
                 "AISC,T1,CIRC_TUBE,mm,10o,100,100,5,5,5,0", "AISC,T2,CIRC_TUBE,mm,100,100,100,5,5,5,0");
             app.Phone.Back();
             string message = app.Phone.Activity.GetString(Resource.String.error_section_data);
-            var screens = new (string image, string spinner, string button)[]
-            {
-                ("iBeams_img", "ibeam_spin", "btndesign"), ("channels_img", "spinnerSection", "btnDesign"),
-                ("angle_eq_img", "spinnerSection", "btnShowDesign"), ("rhs_img", "spin_secname", "SubmitDesign"),
-                ("chs_img", "spnSelectSec_CHSDesignFrag", "btnDesignCalc_CHSDesignFrag"), ("bolt2_img", "w2bolt_SpinSection", "btnGo"),
-                ("bolt4_img", "w4_bolt_spn_secs", "w4_bolt_btn_show"), ("bolt8_img", "spinner_ColSection", "btn_report"),
-                ("beamMoment4E_img", "spinnerBeam", "btnDesign"),
-            };
-            foreach (var (image, spinner, button) in screens)
+            foreach (var (image, _, spinner, button) in ScreenTests.Screens)
             {
                 app.Phone.Tap(image);
                 int PickBadRow()
