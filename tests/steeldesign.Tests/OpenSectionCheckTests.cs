@@ -5,9 +5,9 @@ using Xunit;
 
 namespace steeldesign.Tests
 {
-    /// <summary>Issue 5, member checks: I-beam, channel and single angle, through MainActivity.
+    /// <summary>Member checks: I-beam, channel and single angle, through MainActivity.
     /// Hand checks use E = 200000 MPa, Fy = 345 MPa, Fu = 450 MPa (the defaults) unless set.</summary>
-    public class MemberChecks1Tests
+    public class OpenSectionCheckTests
     {
         // rows: name,shape_type,unit,D,Bt,Tt,Tw,Rr (Bb = Bt, Tb = Tt), stored in the AISC library
         static App Start(string screen, params string[] rows)

@@ -10,7 +10,7 @@ namespace steeldesign.Tests
     /// Hand figures: E = 200000 MPa, default Fy = 345 MPa, Fu = 450 MPa; design wall t = 0.93 tnom;
     /// RHS corners: outside radius 2t, inside t. Compression: Fcr = 0.658^(Fy/Fe) Fy, phi = 0.9.
     /// </summary>
-    public class MemberChecks2Tests
+    public class TubeCheckTests
     {
         const string Rhs = "rhs_img", Chs = "chs_img", RhsGo = "SubmitDesign", ChsGo = "btnDesignCalc_CHSDesignFrag";
         const string RhsReport = "show_section", ChsReport = "tvCompDesignDetailResult_CHSDesignFrag";
