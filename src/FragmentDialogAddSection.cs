@@ -56,7 +56,7 @@ namespace steeldesign{
                     intentOpenFile.SetType("text/plain");
                     // The file-open result goes to the Activity, not to this fragment, because the
                     // dialog dismisses itself straight away.
-                    Activity.StartActivityForResult(intentOpenFile, ((int)CactivityresultResult.fileOpen));
+                    Activity.StartActivityForResult(intentOpenFile, ((int)RequestCode.fileOpen));
                     Thread.Sleep(230); // required, otherwise the download file's time in string is messed up 
                     Dismiss();
                     

@@ -105,7 +105,7 @@ namespace steeldesign
         protected override void OnActivityResult(int requestCode, Result resultCode, Intent data)
         {
             base.OnActivityResult(requestCode, resultCode, data);
-            if (requestCode != (int)CactivityresultResult.fileOpen || resultCode != Result.Ok || data == null)
+            if (requestCode != (int)RequestCode.fileOpen || resultCode != Result.Ok || data == null)
             {
                 return;
             }

@@ -1,7 +1,7 @@
 namespace steeldesign
 {
     /// <summary>Request codes for StartActivityForResult, answered in MainActivity.OnActivityResult.</summary>
-    public enum CactivityresultResult
+    public enum RequestCode
     {
         fileOpen = 1
     }
