@@ -87,7 +87,7 @@ namespace steeldesign
 
 		private string ReadShapeInput()
 		{
-			sname =  ((EditText)mview.FindViewById<EditText>(Resource.Id.edt_unequal_angle_name)).Text;
+			sname =  mview.FindViewById<EditText>(Resource.Id.edt_unequal_angle_name).Text;
 			if (string.IsNullOrEmpty(sname))
 				return GetString(Resource.String.empty_secname);
 			EditText edDepth = mview.FindViewById<EditText>(Resource.Id.edt_unequal_angle_depth);

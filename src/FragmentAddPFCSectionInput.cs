@@ -80,7 +80,7 @@ namespace steeldesign
 		private string ReadShapeInput()
         {
 
-			sname = ((EditText)mview.FindViewById<EditText>(steeldesign.Resource.Id.section_name)).Text;
+			sname = mview.FindViewById<EditText>(steeldesign.Resource.Id.section_name).Text;
 			if (string.IsNullOrEmpty(sname))
 			{
 				return GetString(Resource.String.error_noname);
@@ -105,12 +105,12 @@ namespace steeldesign
 			// input message.
 			try
 			{
-				d = Double.Parse(((TextView)idtext).Text);
-				bf = Double.Parse(((TextView)bftext).Text);
-				tw = Double.Parse(((TextView)twtext).Text);
-				tf = Double.Parse(((TextView)tftext).Text);
+				d = Double.Parse(idtext.Text);
+				bf = Double.Parse(bftext.Text);
+				tw = Double.Parse(twtext.Text);
+				tf = Double.Parse(tftext.Text);
 
-				rr = Double.Parse(((TextView)rrtext).Text);
+				rr = Double.Parse(rrtext.Text);
 				return null;
 
 			}

@@ -74,7 +74,7 @@ namespace steeldesign
 		private string ReadShapeInput()
 		{
 
-			sname = ((EditText)mview.FindViewById<EditText>(steeldesign.Resource.Id.section_name)).Text;
+			sname = mview.FindViewById<EditText>(steeldesign.Resource.Id.section_name).Text;
 			if (string.IsNullOrEmpty(sname))
 			{
 				return GetString(Resource.String.error_noname);
@@ -94,9 +94,9 @@ namespace steeldesign
 			// Any field that fails to parse aborts the whole entry and leaves nothing saved.
 			try
 			{
-				d = Double.Parse(((TextView)idtext).Text);
-				bf = Double.Parse(((TextView)bftext).Text);
-				tw = Double.Parse(((TextView)twtext).Text);
+				d = Double.Parse(idtext.Text);
+				bf = Double.Parse(bftext.Text);
+				tw = Double.Parse(twtext.Text);
 
 				return null;
 

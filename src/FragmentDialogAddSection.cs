@@ -47,7 +47,7 @@ namespace steeldesign{
 
                 // Falls back to "oops.." if no type was given, which matches no branch and leaves
                 // the content area empty.
-                string title = Arguments.GetString(KEY, "oops..");
+                string sectype = Arguments.GetString(KEY, "oops..");
                 ImageButton imp = _view.FindViewById<ImageButton>(Resource.Id.ImportViaFile);
                 imp.Click += delegate
                 {
@@ -61,32 +61,32 @@ namespace steeldesign{
                     Dismiss();
                     
                 };
-                if (title.Equals(MyConstants.WIDE_FLANGE)){
+                if (sectype.Equals(MyConstants.WIDE_FLANGE)){
                     Dialog.SetTitle("Import/Add - Wide Flange");
                     FragmentTransaction transaction = ChildFragmentManager.BeginTransaction();
                     transaction.Replace(Resource.Id.add_section_content, FragmentAddWideflangeSecInput.NewInstance(null));
                     transaction.Commit();
 
-                }else if(title.Equals(MyConstants.CHANNEL)){
+                }else if(sectype.Equals(MyConstants.CHANNEL)){
                     Dialog.SetTitle("Import/Add - Channel");
                     FragmentTransaction transaction = ChildFragmentManager.BeginTransaction();
                     transaction.Replace(Resource.Id.add_section_content, FragmentAddPFCSectionInput.NewInstance(null));
                     transaction.Commit();
 
-                }else if(title.Equals(MyConstants.CIRC_TUBE)){
+                }else if(sectype.Equals(MyConstants.CIRC_TUBE)){
                     Dialog.SetTitle("Import/Add - Round Tube");
                     FragmentTransaction transaction = ChildFragmentManager.BeginTransaction();
                     transaction.Replace(Resource.Id.add_section_content, FragmentAddCHSSecInput.NewInstance(null));
                     transaction.Commit();
                 }
-                else if (title.Equals(MyConstants.ANGLE_UNEQUAL))
+                else if (sectype.Equals(MyConstants.ANGLE_UNEQUAL))
                 {
                     Dialog.SetTitle("Import/Add - Angle");
                     FragmentTransaction transaction = ChildFragmentManager.BeginTransaction();
                     transaction.Replace(Resource.Id.add_section_content, FragmentAddAngleSecInput.NewInstance(null));
                     transaction.Commit();
                 }
-                else if(title.Equals(MyConstants.RECTANG_TUBE))
+                else if(sectype.Equals(MyConstants.RECTANG_TUBE))
                 {
                     Dialog.SetTitle("Import/Add - Rectangular Tube");
                     FragmentTransaction transaction = ChildFragmentManager.BeginTransaction();

@@ -40,15 +40,15 @@ namespace steeldesign
         }
 		public override Android.App.Dialog OnCreateDialog(Bundle savedInstanceState)
 		{
-			String development = "oops..";
+			String noName = "oops..";
 			// The placeholder marks a missing name. A section really named the same would be
 			// treated as not deletable.
-			string secname = Arguments.GetString(KEY_name, development);
+			string secname = Arguments.GetString(KEY_name, noName);
 
 			Android.App.AlertDialog.Builder builder = new Android.App.AlertDialog.Builder(this.Activity);
 			builder.SetTitle(GetString(Resource.String.delete_sec));
 
-			if (secname.Equals(development))
+			if (secname.Equals(noName))
 			{
 				builder.SetMessage(GetString(Resource.String.error_otherthancustom));
 				builder.SetPositiveButton("OK", (senderAlert, args) =>
@@ -87,7 +87,7 @@ namespace steeldesign
 			base.OnDismiss(dialog);
 			steeldesign.Util.LogInfo(tag, "dialog fragent onDismiss...");
 
-			var editor = Android.Support.V7.Preferences.PreferenceManager.GetDefaultSharedPreferences((Android.Content.Context)this.Activity).Edit();
+			var editor = Android.Support.V7.Preferences.PreferenceManager.GetDefaultSharedPreferences(this.Activity).Edit();
 			// Resets the selected section to the default, so a design screen never points at a
 			// section that was just deleted.
 			editor.PutString(GetString(Resource.String.pref_section), GetString(Resource.String.country_code_default));

@@ -12,8 +12,7 @@ namespace steeldesign{
 	public class FragmentLauncher : Android.Support.V4.App.Fragment{
         View view;
         public static FragmentLauncher NewInstance(){
-            FragmentLauncher fragment = new FragmentLauncher();
-            return fragment;
+            return new FragmentLauncher();
         }
 
         public override void OnCreate(Bundle savedInstanceState)
