@@ -423,10 +423,10 @@ namespace steeldesign
 		/// </summary>
 		bool getDesignForces () {
 			try {
-				myPu = new MyDouble (Double.Parse (((TextView)edPu).Text), myForceUnit);
-				myLx = new MyDouble (Double.Parse (((TextView)edLx).Text), myLengthUnit);
+				myPu = new MyDouble (Double.Parse (edPu.Text), myForceUnit);
+				myLx = new MyDouble (Double.Parse (edLx.Text), myLengthUnit);
 				if (IsTension) {
-					myLs = new MyDouble (Double.Parse (((TextView)edLs).Text), mySecDimUnit);
+					myLs = new MyDouble (Double.Parse (edLs.Text), mySecDimUnit);
 					// Welded joints have no holes, so gauge, spacing, hole size and count are
 					// zeroed.
 					if (Welded) {
@@ -435,10 +435,10 @@ namespace steeldesign
 						myDh = new MyDouble ();
 						dNholes = 0;
 					} else {
-						myS = new MyDouble (Double.Parse (((TextView)edSg).Text), mySecDimUnit);
-						myG =  new MyDouble (Double.Parse (((TextView)edG).Text), mySecDimUnit);
-						myDh = new MyDouble (Double.Parse (((TextView)edDh).Text), mySecDimUnit);
-						dNholes = Double.Parse (((TextView)edNholes).Text);
+						myS = new MyDouble (Double.Parse (edSg.Text), mySecDimUnit);
+						myG =  new MyDouble (Double.Parse (edG.Text), mySecDimUnit);
+						myDh = new MyDouble (Double.Parse (edDh.Text), mySecDimUnit);
+						dNholes = Double.Parse (edNholes.Text);
 					}
 				} else {
 					myLs = new MyDouble ();

@@ -79,16 +79,16 @@ namespace steeldesign
             connview = conndetview.Inflate();
             connview.Visibility = ViewStates.Gone;
 
-            EditText edSearch = fview.FindViewById<EditText>(Resource.Id.edPu_CHSDesignFrag);
+            EditText edPu = fview.FindViewById<EditText>(Resource.Id.edPu_CHSDesignFrag);
 
             // Any edit to Pu clears the report, so a shown result always matches the current
             // input; a negative value reveals the tension connection fields.
-            edSearch.TextChanged += delegate
+            edPu.TextChanged += delegate
             {
                 this.resetReport(fview);
 
-                Double test;
-                if (Double.TryParse(edSearch.Text, out test) && test < 0)
+                Double pu;
+                if (Double.TryParse(edPu.Text, out pu) && pu < 0)
                 {
                     connview.Visibility = ViewStates.Visible;
                 }
@@ -298,8 +298,8 @@ namespace steeldesign
                 //set design force
                 edPu = (EditText)fview.FindViewById(Resource.Id.edPu_CHSDesignFrag);
 
-                double test;
-                if (Double.TryParse(edPu.Text, out test) && test < 0)
+                double pu;
+                if (Double.TryParse(edPu.Text, out pu) && pu < 0)
                 {
                     return true;
                 }
@@ -470,7 +470,7 @@ namespace steeldesign
 
                 tvdesign.Text = Util.r2str(ratio, output_precision) + passfail;
 
-                string Title = "ANSI/AISC 360-10 STEEL SECTION CHECK \r\n\r\nDesign section: " + mDesignSec.shapeName +
+                string report = "ANSI/AISC 360-10 STEEL SECTION CHECK \r\n\r\nDesign section: " + mDesignSec.shapeName +
                       "\r\nArea = " + mDesignSec.A.toUnit(mySecAreaUnit).ToString() +
                       "\r\nI  = " + mDesignSec.Ix.toUnit(mySecInertiaUnit).ToString() +
                       "\r\nS  = " + mDesignSec.Sx.toUnit(mySecModulusUnit).ToString() +
@@ -493,10 +493,10 @@ namespace steeldesign
 
                 TextView tvdesc = (TextView)fview.FindViewById(Resource.Id.tvCompDesignDetailResult_CHSDesignFrag);
                 tvdesc.Typeface = CambriaTypeFace;
-                tvdesc.Text = Title;
+                tvdesc.Text = report;
 
                 // The same report text shown on screen is handed to SaveReport.
-                SaveReport(Title);
+                SaveReport(report);
 
             }
            
@@ -592,7 +592,7 @@ namespace steeldesign
 
         private void ShowLibrary()
         {
-            TextView tvlib = (TextView)fview.FindViewById<TextView>(Resource.Id.tvLibrary_CHSDesignFrag);
+            TextView tvlib = fview.FindViewById<TextView>(Resource.Id.tvLibrary_CHSDesignFrag);
             tvlib.Text = GetString(Resource.String.textview_label_library) + " " + SecLib;
 
         }

@@ -31,8 +31,7 @@ namespace steeldesign
         IbeamSectionAISC mDesignSec = null;
 
         public static FragmentIBeamDesign NewInstance() {
-            var frag = new FragmentIBeamDesign();
-            return frag;
+            return new FragmentIBeamDesign();
 
         }
 
@@ -84,7 +83,7 @@ namespace steeldesign
             fview = inflater.Inflate(Resource.Layout.shapecolbeamisc, container, false);
 
             //resetReport if edPu, textchange
-            EditText ed = (EditText)fview.FindViewById<EditText>(Resource.Id.edPu);
+            EditText ed = fview.FindViewById<EditText>(Resource.Id.edPu);
             // Any edit to Pu clears the earlier result, so an outdated pass or fail is not left on
             // screen.
             ed.TextChanged += ((object sender, TextChangedEventArgs e) =>
@@ -243,7 +242,7 @@ namespace steeldesign
             textViewStep1.Text = Util.r2str(dratio, deci) + strResultPF;
 
 			// report string
-			String teststring =
+			String report =
 "ANSI/AISC 360-10 STEEL SECTION CHECK "
 + "\r\n\r\n"
  + "Design section: " + mDesignSec.shapeName + "\r\n"
@@ -280,10 +279,10 @@ namespace steeldesign
 
             TextView textViewStep2 = (TextView)fview.FindViewById(Resource.Id.txtreport2);
             textViewStep2.Typeface = CambriaTypeFace;
-            textViewStep2.Text = teststring;
+            textViewStep2.Text = report;
             // Saves each report to the report file, so only a report that was calculated gets
             // saved.
-            SaveReport(teststring);
+            SaveReport(report);
 
         }
 

@@ -108,7 +108,7 @@ namespace steeldesign
 
 		long ItemPosition{
 			get{
-				return fview.FindViewById<Spinner>(Resource.Id.spinnerSection).SelectedItemPosition;;
+				return fview.FindViewById<Spinner>(Resource.Id.spinnerSection).SelectedItemPosition;
 			}
 		}
 
@@ -288,13 +288,13 @@ namespace steeldesign
 				Toast.MakeText (Activity, Resource.String.error_noncompact_web, ToastLength.Short).Show ();
 				return;
 			}
-			string tag = "";
+			string passFail = "";
 			if (ratio <= 1.0d)
-				tag = " <1.0, pass";
+				passFail = " <1.0, pass";
 			else
-				tag = " >1.0, fail";
+				passFail = " >1.0, fail";
 			
-			results.Text = Util.r2str (ratio, digit) + tag;
+			results.Text = Util.r2str (ratio, digit) + passFail;
 
 			
 			String phiunit = "Φ";
@@ -325,7 +325,7 @@ namespace steeldesign
 				"Minor Muyy = " + myMuyy.toUnit (myMomentUnit).ToString () + "\r\n" +
 				"Minor " + phiunit + "Mnyy = " + mDesignSec.phiMnMinor.toUnit (myMomentUnit).ToString () + "\r\n\r\n";
 
-			TextView targetTV = (TextView)fview.FindViewById<TextView> (Resource.Id.passFailText);
+			TextView targetTV = fview.FindViewById<TextView> (Resource.Id.passFailText);
 			targetTV.Typeface = CambriaTypeFace;
 			targetTV.Text = showResult;	
 
@@ -367,7 +367,7 @@ namespace steeldesign
 
 		string SelectedSection {
 			get {
-				Spinner itemspinner = (Spinner)fview.FindViewById<Spinner> (Resource.Id.spinnerSection);
+				Spinner itemspinner = fview.FindViewById<Spinner> (Resource.Id.spinnerSection);
 				// Null means the library has no channel sections. Callers must check for it.
 				if (itemspinner.Count > 0)
 					return itemspinner.SelectedItem.ToString ();
@@ -388,7 +388,7 @@ namespace steeldesign
 			
 		void RestoreTextViews ()
 		{
-			TextView labelPu = (TextView)fview.FindViewById<TextView> (Resource.Id.labelPu);
+			TextView labelPu = fview.FindViewById<TextView> (Resource.Id.labelPu);
 			labelPu.Typeface = CambriaTypeFace;
 			labelPu.Text = string.Concat(GetString (Resource.String.title_pu), ", ", myForceUnit);
 			TextView labelLx = fview.FindViewById<TextView> (Resource.Id.labelLx);

@@ -62,19 +62,19 @@ namespace steeldesign
 
             {
                 string fdtag = "minusdialogfragtag";
-                var transaction = Activity.SupportFragmentManager;
-                var fragprev = transaction.FindFragmentByTag(fdtag);
+                var manager = Activity.SupportFragmentManager;
+                var fragprev = manager.FindFragmentByTag(fdtag);
                 // Any earlier copy of the dialog is removed before a new one is shown under the
                 // same tag.
                 if (fragprev != null)
                 {
                     if (fragprev.IsAdded)
                     {
-                        transaction.BeginTransaction().Remove(fragprev).Commit();
+                        manager.BeginTransaction().Remove(fragprev).Commit();
                     }
                 }
                 FragmentDialogMinusSection fragment = FragmentDialogMinusSection.NewInstance(SelectedSection);
-                fragment.Show(transaction, fdtag);
+                fragment.Show(manager, fdtag);
                 fdtag = fragment.Tag;
                 return true;
             }
@@ -100,7 +100,7 @@ namespace steeldesign
             connview = stub1.Inflate();
             connview.Visibility = ViewStates.Gone;
 
-            EditText edPu = (EditText)fview.FindViewById<EditText>(Resource.Id.results_pu);
+            EditText edPu = fview.FindViewById<EditText>(Resource.Id.results_pu);
             edPu.TextChanged += (object sender, TextChangedEventArgs e) =>
             {
                 // Any edit to the axial force invalidates the shown report, so it is cleared
@@ -119,7 +119,7 @@ namespace steeldesign
                 }
             };
 
-            Button button = (Button)fview.FindViewById<Button>(Resource.Id.SubmitDesign);
+            Button button = fview.FindViewById<Button>(Resource.Id.SubmitDesign);
             button.Click += delegate
             {
                 ((MainActivity)this.Activity).HideKeyboard(this.Activity);
@@ -190,7 +190,7 @@ namespace steeldesign
         {
             // A new adapter is built on every UpdateUI, which resets the selection; UpdateUI
             // therefore calls restoreSpinSelection afterwards.
-            var adapters = new ArrayAdapter<string>(Activity, Resource.Layout.support_simple_spinner_dropdown_item, GetSecList(MyConstants.RECTANG_TUBE).ToList());
+            var adapters = new ArrayAdapter<string>(Activity, Resource.Layout.support_simple_spinner_dropdown_item, GetSecList(MyConstants.RECTANG_TUBE));
             adapters.SetDropDownViewResource(Resource.Layout.support_simple_spinner_dropdown_item);
             var spinsectype = fview.FindViewById<Spinner>(Resource.Id.spin_secname);
             spinsectype.Adapter = adapters;
@@ -304,18 +304,18 @@ namespace steeldesign
             try
             {
                 GetEditText();
-                myPu = new MyDouble(double.Parse(edPu.Text), (Unit)myForceUnit);
-                myMuxx = new MyDouble(double.Parse(edMuxx.Text), (Unit)myMomentUnit);
-                myMuyy = new MyDouble(double.Parse(edMuyy.Text), (Unit)myMomentUnit);
-                myLbxx = new MyDouble(double.Parse(edLbxx.Text), (Unit)myLengthUnit);
-                myLbyy = new MyDouble(double.Parse(edLbyy.Text), (Unit)myLengthUnit);
+                myPu = new MyDouble(double.Parse(edPu.Text), myForceUnit);
+                myMuxx = new MyDouble(double.Parse(edMuxx.Text), myMomentUnit);
+                myMuyy = new MyDouble(double.Parse(edMuyy.Text), myMomentUnit);
+                myLbxx = new MyDouble(double.Parse(edLbxx.Text), myLengthUnit);
+                myLbyy = new MyDouble(double.Parse(edLbyy.Text), myLengthUnit);
                 // Slot length and thickness are parsed only for tension; in compression they
                 // become default MyDouble values, so a blank or invalid slot field does not block
                 // a compression check.
                 if (IsTension)
                 {
-                    myLs = new MyDouble(double.Parse(edLs.Text), (Unit)mySecDimUnit);
-                    myTslot = new MyDouble(double.Parse(edTslot.Text), (Unit)mySecDimUnit);
+                    myLs = new MyDouble(double.Parse(edLs.Text), mySecDimUnit);
+                    myTslot = new MyDouble(double.Parse(edTslot.Text), mySecDimUnit);
                 }
                 else
                 {
@@ -393,23 +393,23 @@ namespace steeldesign
                 return;
             }
             TextView tvName = fview.FindViewById<TextView>(Resource.Id.results_section);
-            TextView tvserial = fview.FindViewById<TextView>(Resource.Id.section_serial);
-            TextView tvJ = fview.FindViewById<TextView>(Resource.Id.section_area);
-            TextView tvgrade = fview.FindViewById<TextView>(Resource.Id.section_imajor);
-            TextView tvDate = fview.FindViewById<TextView>(Resource.Id.section_iminor);
+            TextView tvH = fview.FindViewById<TextView>(Resource.Id.section_serial);
+            TextView tvB = fview.FindViewById<TextView>(Resource.Id.section_area);
+            TextView tvTnom = fview.FindViewById<TextView>(Resource.Id.section_imajor);
+            TextView tvT = fview.FindViewById<TextView>(Resource.Id.section_iminor);
 
             tvName.Text = "Shape: " + mDesignSec.shapeName;
-            tvserial.Typeface = CambriaTypeFace;
-            tvserial.Text = GetString(Resource.String.key_section_height) + mDesignSec.H.toUnit(mySecDimUnit).ToString();
+            tvH.Typeface = CambriaTypeFace;
+            tvH.Text = GetString(Resource.String.key_section_height) + mDesignSec.H.toUnit(mySecDimUnit).ToString();
 
-            tvJ.Typeface = CambriaTypeFace;
-            tvJ.Text = GetString(Resource.String.key_section_width) + mDesignSec.B.toUnit(mySecDimUnit).ToString();
+            tvB.Typeface = CambriaTypeFace;
+            tvB.Text = GetString(Resource.String.key_section_width) + mDesignSec.B.toUnit(mySecDimUnit).ToString();
 
-            tvgrade.Typeface = CambriaTypeFace;
-            tvgrade.Text = GetString(Resource.String.key_section_wallthick_nominal) + mDesignSec.tnom.toUnit(mySecDimUnit).ToString();
+            tvTnom.Typeface = CambriaTypeFace;
+            tvTnom.Text = GetString(Resource.String.key_section_wallthick_nominal) + mDesignSec.tnom.toUnit(mySecDimUnit).ToString();
 
-            tvDate.Typeface = CambriaTypeFace;
-            tvDate.Text = GetString(Resource.String.key_section_wallthick) + mDesignSec.t.toUnit(mySecDimUnit).ToString();
+            tvT.Typeface = CambriaTypeFace;
+            tvT.Text = GetString(Resource.String.key_section_wallthick) + mDesignSec.t.toUnit(mySecDimUnit).ToString();
         }
 
         private void showDesignResult()
