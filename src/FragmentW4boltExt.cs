@@ -44,10 +44,10 @@ namespace steeldesign
             // Both spinners share one handler, so a change to either one saves the selection and
             // redraws.
             Spinner spinner = (Spinner)fview.FindViewById(Resource.Id.spinner_ColSection);
-            spinner.ItemSelected += new EventHandler<Spinner.ItemSelectedEventArgs>(SpinnerHandler);
+            spinner.ItemSelected += SpinnerHandler;
 
             Spinner spinner_bolt_dia = (Spinner)fview.FindViewById(Resource.Id.spinner_bolt_dia);
-            spinner_bolt_dia.ItemSelected += new EventHandler<Spinner.ItemSelectedEventArgs>(SpinnerHandler);
+            spinner_bolt_dia.ItemSelected += SpinnerHandler;
             SetToolbarTitle();
             return fview;
         }
@@ -92,7 +92,7 @@ namespace steeldesign
             ResetToolbarTitle();
         }
 
-        public override void OnCreateOptionsMenu(global::Android.Views.IMenu menu, MenuInflater inflater)
+        public override void OnCreateOptionsMenu(IMenu menu, MenuInflater inflater)
         {
             base.OnCreateOptionsMenu(menu, inflater);
             // The info menu is added only when the AISC library is selected.
@@ -293,11 +293,11 @@ namespace steeldesign
             ISharedPreferences restsettingdata = PreferenceManager.GetDefaultSharedPreferences(Activity);
             // Preference keys are prefixed with the fragment tag, so the same field keys used by
             // other screens are kept apart.
-            string tSg = restsettingdata.GetString(tag + GetString(Resource.String.key_edSp), "0");
+            string tSp = restsettingdata.GetString(tag + GetString(Resource.String.key_edSp), "0");
             string tMub = restsettingdata.GetString(tag + GetString(Resource.String.key_edMubp), "0");
             string tPu = restsettingdata.GetString(tag + GetString(Resource.String.key_edPu), "0");
 
-            edSp.Text = tSg;
+            edSp.Text = tSp;
             edSp.Typeface = CambriaTypeFace;
             edMubp.Text = tMub;
             edMubp.Typeface = CambriaTypeFace;
@@ -311,8 +311,8 @@ namespace steeldesign
             ISharedPreferences restsettingdata = PreferenceManager.GetDefaultSharedPreferences(Activity);
             // The key_edPu value goes to edPu and the key_edVu value to edVu, matching how
             // SaveEditTextInput stores them.
-            string tMu = restsettingdata.GetString(tag + GetString(Resource.String.key_edPu), "0");
-            string tPu = restsettingdata.GetString(tag + GetString(Resource.String.key_edVu), "0");
+            string tPu = restsettingdata.GetString(tag + GetString(Resource.String.key_edPu), "0");
+            string tVu = restsettingdata.GetString(tag + GetString(Resource.String.key_edVu), "0");
 
             string tBp = restsettingdata.GetString(tag + GetString(Resource.String.key_edBp), "0");
             string tNp = restsettingdata.GetString(tag + GetString(Resource.String.key_edNp), "0");
@@ -320,9 +320,9 @@ namespace steeldesign
             string tNi = restsettingdata.GetString(tag + GetString(Resource.String.key_edNi), "0");
             string tSg = restsettingdata.GetString(tag + GetString(Resource.String.key_edSg), "0");
 
-            edPu.Text = tMu;
+            edPu.Text = tPu;
             edPu.Typeface = CambriaTypeFace;
-            edVu.Text = tPu;
+            edVu.Text = tVu;
             edVu.Typeface = CambriaTypeFace;
 
             edBp.Text = tBp;
@@ -539,16 +539,16 @@ namespace steeldesign
         {
             // The bolt tension check uses Tu with zero shear. The trailing 2, 2 are passed
             // unchanged to Bolt and are the same for both checks.
-            Bolt titan = new Bolt(FuBolt, BoltDia, mmu, tTu, new MyDouble(), 2, 2);
+            Bolt bolt4Tension = new Bolt(FuBolt, BoltDia, mmu, tTu, new MyDouble(), 2, 2);
 
             string tBoltDesign = "DESIGN OF ANCHOR BOLT\r\n (ref: ANSI/AISC 360-10"
                 + ")\r\n Anchor bolt grade, Fu = " + FuBolt.toUnit(myStressUnit)
                 + "\r\n Bolt diameter, db = " + BoltDia.toUnit(mySecDimUnit)
-                + "\r\n Bolt cross section area = " + titan.Ab.toUnit(mySecAreaUnit)
+                + "\r\n Bolt cross section area = " + bolt4Tension.Ab.toUnit(mySecAreaUnit)
                 + "\r\n Bolt row tension, Tu = " + tTu.toUnit(myForceUnit)
-                + "\r\n Bolt tensile stress = " + titan.fut.toUnit(myStressUnit)
-                + "\r\n Bolt tensile stress limit = " + titan.phiFt.toUnit(myStressUnit)
-                + "\r\n Design ratio = " + titan.Ratio + "\r\n";
+                + "\r\n Bolt tensile stress = " + bolt4Tension.fut.toUnit(myStressUnit)
+                + "\r\n Bolt tensile stress limit = " + bolt4Tension.phiFt.toUnit(myStressUnit)
+                + "\r\n Design ratio = " + bolt4Tension.Ratio + "\r\n";
 
             // The compression left after the bolt tension is Pu - Tu, taken in newtons. The shear
             // check uses it as the clamping force for friction.
@@ -566,8 +566,6 @@ namespace steeldesign
 
         string AnchorBoltDesignConcentricReport(MyDouble tTu, MyDouble tPu)
         {
-            // tTc is computed here but not used below.
-            MyDouble tTc = MyDouble.NegOf(tTu);
             // In the concentric case, the shear check still subtracts Tu from Pu in the same way
             // as the large-moment case.
             MyDouble tPc = new MyDouble(tPu.v - tTu.v, Unit.N);
@@ -605,37 +603,37 @@ namespace steeldesign
             // Spinner positions are stored as strings, and RestoreSpinSelection parses them back
             // with int.Parse.
             saveSetting.PutString(tag + GetString(Resource.String.key_w4bolt_sec_spinner_posv), ItemPosition + "");
-            int tw = BoltSpinPosition;
-            saveSetting.PutString(tag + GetString(Resource.String.key_w4bolt_boltdia_spinner_posv), tw + "");
+            int boltPos = BoltSpinPosition;
+            saveSetting.PutString(tag + GetString(Resource.String.key_w4bolt_boltdia_spinner_posv), boltPos + "");
             saveSetting.Commit();
         }
 
         private void RestoreSpinSelection()
         {
             ISharedPreferences prefs = PreferenceManager.GetDefaultSharedPreferences(Activity);
-            string useless;
-            useless = prefs.GetString(tag + GetString(Resource.String.key_w4bolt_sec_spinner_posv), "0");
+            string itemPos;
+            itemPos = prefs.GetString(tag + GetString(Resource.String.key_w4bolt_sec_spinner_posv), "0");
             Spinner spinner1 = (Spinner)fview.FindViewById(Resource.Id.spinner_ColSection);
             // The saved section position is applied only if it is still inside the current list,
             // which depends on the selected library.
-            if (int.Parse(useless) < spinner1.Adapter.Count)
-                spinner1.SetSelection(int.Parse(useless));
+            if (int.Parse(itemPos) < spinner1.Adapter.Count)
+                spinner1.SetSelection(int.Parse(itemPos));
 
-            useless = prefs.GetString(tag + GetString(Resource.String.key_w4bolt_boltdia_spinner_posv), "0");
-            Spinner spinner_ori = (Spinner)fview.FindViewById(Resource.Id.spinner_bolt_dia);
-            spinner_ori.SetSelection(int.Parse(useless));
+            itemPos = prefs.GetString(tag + GetString(Resource.String.key_w4bolt_boltdia_spinner_posv), "0");
+            Spinner spinnerBoltDia = (Spinner)fview.FindViewById(Resource.Id.spinner_bolt_dia);
+            spinnerBoltDia.SetSelection(int.Parse(itemPos));
         }
 
         MyDouble BoltDia
         {
             get
             {
-                string[] dtw = Resources.GetStringArray(Resource.Array.boltdia_value);
+                string[] boltDias = Resources.GetStringArray(Resource.Array.boltdia_value);
                 // SelectedItemPosition is negative when nothing is selected, so the first diameter
                 // is used. The boltdia labels and boltdia_value entries are matched by index, and
                 // values are in mm.
-                if (BoltSpinPosition < 0) return new MyDouble(Double.Parse(dtw[0]), Unit.mm);
-                return new MyDouble(Double.Parse(dtw[BoltSpinPosition]), Unit.mm);
+                if (BoltSpinPosition < 0) return new MyDouble(Double.Parse(boltDias[0]), Unit.mm);
+                return new MyDouble(Double.Parse(boltDias[BoltSpinPosition]), Unit.mm);
             }
         }
 

@@ -48,7 +48,7 @@ namespace steeldesign
 			};
 			// spinners
 			Spinner spin = (Spinner)fview.FindViewById(Resource.Id.w4_bolt_spn_secs);
-			spin.ItemSelected += new EventHandler<AdapterView.ItemSelectedEventArgs>(SpinnerHandler);
+			spin.ItemSelected += SpinnerHandler;
 			// Attached once here, not each time PopulateSpinner refills the list. An item was
 			// selected. You can retrieve the selected item using e.g. adapter.GetItem(e.Position)
 			spin.ItemSelected += (c, d) =>
@@ -57,7 +57,7 @@ namespace steeldesign
 				ShowSketchW4();
 			};
 			spin = (Spinner)fview.FindViewById(Resource.Id.w4_bolt_spn_bolt_dia);
-			spin.ItemSelected += new EventHandler<AdapterView.ItemSelectedEventArgs>(SpinnerHandler);
+			spin.ItemSelected += SpinnerHandler;
 			SetToolbarTitle();
 			return fview;
 		}
@@ -138,7 +138,7 @@ namespace steeldesign
 
 		void PopulateSpinner_bolt_dia()
 		{
-			ArrayAdapter<string> adapter = new ArrayAdapter<string>(Activity, Resource.Layout.square_spinner_item, System.Linq.Enumerable.ToList(Resources.GetStringArray(Resource.Array.bolt_dia)));
+			ArrayAdapter<string> adapter = new ArrayAdapter<string>(Activity, Resource.Layout.square_spinner_item, Resources.GetStringArray(Resource.Array.bolt_dia).ToList());
 			adapter.SetDropDownViewResource(Resource.Layout.square_spinner_item);
 			Spinner spinner = fview.FindViewById<Spinner>(Resource.Id.w4_bolt_spn_bolt_dia);
 			spinner.Adapter = adapter;
@@ -298,7 +298,7 @@ namespace steeldesign
 		/// </summary>
 		void ShowReportW4()
 		{
-			string qstrForce = "Φ";
+			string qstrPhi = "Φ";
 			string qstrLamda = "λ";
 			string qstrAlfa = "α";
 			string buffer = null;
@@ -315,7 +315,7 @@ namespace steeldesign
 								"\r\n Plate yield stress, Fy = " + Fy.toUnit(myStressUnit) +
 								"\r\n Area of supporting concrete\r\n geometrically similar to the plate, A2 = " + myBPPinW4bolts.A2.toUnit(mySecAreaUnit) +
 								"\r\n Concrete strength, f'c = " + Fc.toUnit(myStressUnit) +
-								"\r\n Maximum concrete bearing, " + qstrForce + "Pp = " + myBPPinW4bolts.phiPn_bearing.toUnit(myForceUnit) +
+								"\r\n Maximum concrete bearing, " + qstrPhi + "Pp = " + myBPPinW4bolts.phiPn_bearing.toUnit(myForceUnit) +
 								"\r\n Critical baseplate cantilever, maximum of" + 
 								"\r\n  m = " + myBPPinW4bolts.m.toUnit(mySecDimUnit) +
 								"\r\n  n = " + myBPPinW4bolts.n.toUnit(mySecDimUnit) +
@@ -350,10 +350,10 @@ namespace steeldesign
 					"\r\n Bolt cross section area = " + myBolt.Ab.toUnit(mySecAreaUnit) +
 					"\r\n Shear force = " + mVu.toUnit(myForceUnit) +
 					"\r\n Shear stress (2 bolts only), Fuv  = " + myBolt.fuv.toUnit(myStressUnit) +
-					"\r\n Shear stress limit, " + qstrForce + "Fnv = " + myBolt.phiFv.toUnit(myStressUnit) +
+					"\r\n Shear stress limit, " + qstrPhi + "Fnv = " + myBolt.phiFv.toUnit(myStressUnit) +
 					"\r\n Tensile force = " + mPu.toUnit(myForceUnit) +
 					"\r\n Tensile stress, Fut = " + myBolt.fut.toUnit(myStressUnit) +
-					"\r\n Tensile stress limit " + qstrForce + "Fnt = " + myBolt.phiFt.toUnit(myStressUnit) +
+					"\r\n Tensile stress limit " + qstrPhi + "Fnt = " + myBolt.phiFt.toUnit(myStressUnit) +
 					"\r\n Design ratio = " + myBolt.Ratio +
 					"\r\n\r\n";
 			TextView textView = (TextView)fview.FindViewById(Resource.Id.txtReport);
@@ -494,8 +494,7 @@ namespace steeldesign
 			RestoreEditTextInput();
 			Android.Content.ISharedPreferences v7pref = V7Pref.PreferenceManager.GetDefaultSharedPreferences(Activity);
 			// W4
-			string showVal = v7pref.GetString(tag + GetString(Resource.String.key_w4bolt_sp), "0");
-			edSp.Text = showVal;
+			edSp.Text = v7pref.GetString(tag + GetString(Resource.String.key_w4bolt_sp), "0");
 			edSp.Typeface = CambriaTypeFace;
 		}
 
@@ -540,27 +539,19 @@ namespace steeldesign
 		void RestoreEditTextInput()
 		{
 			Android.Content.ISharedPreferences v7pref = V7Pref.PreferenceManager.GetDefaultSharedPreferences(Activity);
-			string showVal = v7pref.GetString(tag + GetString(Resource.String.key_p), "0");
-			string showVal2 = v7pref.GetString(tag + GetString(Resource.String.key_p_ext), "0");
-			string showVal3 = v7pref.GetString(tag + GetString(Resource.String.key_w1boltp1), "0");
-			string showVal4 = v7pref.GetString(tag + GetString(Resource.String.key_defplatewidth), "0");
-			string showVal5 = v7pref.GetString(tag + GetString(Resource.String.key_w1boltp2), "0");
-			string showVal6 = v7pref.GetString(tag + GetString(Resource.String.key_w1boltp3), "0");
-			string showVal7 = v7pref.GetString(tag + GetString(Resource.String.key_anchor_rod_dia), "0");
-			string showVal8 = v7pref.GetString(tag + GetString(Resource.String.key_boltspacing), "0");
-			edPu.Text = showVal;
+			edPu.Text = v7pref.GetString(tag + GetString(Resource.String.key_p), "0");
 			edPu.Typeface = CambriaTypeFace;
-			edVu.Text = showVal2;
+			edVu.Text = v7pref.GetString(tag + GetString(Resource.String.key_p_ext), "0");
 			edVu.Typeface = CambriaTypeFace;
-			edBp.Text = showVal3;
+			edBp.Text = v7pref.GetString(tag + GetString(Resource.String.key_w1boltp1), "0");
 			edBp.Typeface = CambriaTypeFace;
-			edNp.Text = showVal4;
+			edNp.Text = v7pref.GetString(tag + GetString(Resource.String.key_defplatewidth), "0");
 			edNp.Typeface = CambriaTypeFace;
-			edBi.Text = showVal5;
+			edBi.Text = v7pref.GetString(tag + GetString(Resource.String.key_w1boltp2), "0");
 			edBi.Typeface = CambriaTypeFace;
-			edNi.Text = showVal6;
+			edNi.Text = v7pref.GetString(tag + GetString(Resource.String.key_w1boltp3), "0");
 			edNi.Typeface = CambriaTypeFace;
-			edSg.Text = showVal7;
+			edSg.Text = v7pref.GetString(tag + GetString(Resource.String.key_anchor_rod_dia), "0");
 			edSg.Typeface = CambriaTypeFace;
 		}
 
@@ -654,22 +645,22 @@ namespace steeldesign
 		/// </summary>
 		void drawWHoles()
 		{
-			float dx1_impostor = 0;
-			float dy1_impostor = 0;
-			float dx2_impostor = dx1_impostor + mfsg;
-			float dy2_impostor = dy1_impostor;
-			float dx3_impostor = dx1_impostor;
-			float dy3_impostor = dy1_impostor + mfsp;
-			float dx4_impostor = dx2_impostor;
-			float dy4_impostor = dy3_impostor;
-			float[] impostor = { dx1_impostor, dy1_impostor, dx2_impostor, dy2_impostor, dx3_impostor, dy3_impostor, dx4_impostor, dy4_impostor };
-			Android.Graphics.Matrix m_move_impostor = new Android.Graphics.Matrix();
-			m_move_impostor.SetTranslate(mx0 - mfsg / 2, my0 - mfsp / 2);
-			m_move_impostor.MapPoints(impostor);
-			canvas.DrawCircle(impostor[0], impostor[1], mfdh / 2, mpaint);
-			canvas.DrawCircle(impostor[2], impostor[3], mfdh / 2, mpaint);
-			canvas.DrawCircle(impostor[4], impostor[5], mfdh / 2, mpaint);
-			canvas.DrawCircle(impostor[6], impostor[7], mfdh / 2, mpaint);
+			float X1 = 0;
+			float Y1 = 0;
+			float X2 = X1 + mfsg;
+			float Y2 = Y1;
+			float X3 = X1;
+			float Y3 = Y1 + mfsp;
+			float X4 = X2;
+			float Y4 = Y3;
+			float[] pt = { X1, Y1, X2, Y2, X3, Y3, X4, Y4 };	// center points of holes
+			Android.Graphics.Matrix matrix = new Android.Graphics.Matrix();
+			matrix.SetTranslate(mx0 - mfsg / 2, my0 - mfsp / 2);
+			matrix.MapPoints(pt);
+			canvas.DrawCircle(pt[0], pt[1], mfdh / 2, mpaint);
+			canvas.DrawCircle(pt[2], pt[3], mfdh / 2, mpaint);
+			canvas.DrawCircle(pt[4], pt[5], mfdh / 2, mpaint);
+			canvas.DrawCircle(pt[6], pt[7], mfdh / 2, mpaint);
 		}
 
 		public Android.Graphics.Bitmap getBaseplateBitmap()
@@ -681,34 +672,34 @@ namespace steeldesign
 			canvas.DrawARGB(255, 255, 255, 255);
 			mpaint.Color = Android.Graphics.Color.Black;
 			mpaint.SetStyle(Android.Graphics.Paint.Style.Stroke);
-			float arrow_fx = 1f;   // never change for this 
-			float aboveA, overB;
+			float ft0 = 1f;   // never change for this 
+			float dhdim, fraction;
 
 			drawBitmapPed();
 			drawBitmapBaseplate();
 			drawWshape();
 			drawWHoles();
-			overB = (float)0.66666667;
+			fraction = (float)0.66666667;
 			// Places the dimension line two thirds of the way into the margin between the plate
 			// edge and the bitmap edge. For example, a bitmap height of 800 and mfNp of 500 give
 			// (800-500)/2*0.667 = 100.
-			aboveA = (mbitmapHeight - mfNp) / 2 * overB;
-			drawDim(mBp, aboveA, mx0 - mfBp / 2, my0 + mfNp / 2, 0, arrow_fx);
-			overB = (float)0.5;
-			aboveA = (mbitmapWidth - mfBp) / 2 * overB;
-			drawDim(mNp, aboveA, mx0 - mfBp / 2, my0 - mfNp / 2, 90, arrow_fx);
-			overB = (float)0.66666667;
-			aboveA = (mbitmapHeight - mfNi) / 2 * overB;
-			drawDim(mBi, aboveA, mx0 + mfBi / 2, my0 - mfNi / 2, 180, arrow_fx);
-			aboveA = (mbitmapWidth - mfBi) / 2 * overB;
-			drawDim(mNi, aboveA, mx0 + mfBi / 2, my0 + mfNi / 2, 270, arrow_fx);
+			dhdim = (mbitmapHeight - mfNp) / 2 * fraction;
+			drawDim(mBp, dhdim, mx0 - mfBp / 2, my0 + mfNp / 2, 0, ft0);
+			fraction = (float)0.5;
+			dhdim = (mbitmapWidth - mfBp) / 2 * fraction;
+			drawDim(mNp, dhdim, mx0 - mfBp / 2, my0 - mfNp / 2, 90, ft0);
+			fraction = (float)0.66666667;
+			dhdim = (mbitmapHeight - mfNi) / 2 * fraction;
+			drawDim(mBi, dhdim, mx0 + mfBi / 2, my0 - mfNi / 2, 180, ft0);
+			dhdim = (mbitmapWidth - mfBi) / 2 * fraction;
+			drawDim(mNi, dhdim, mx0 + mfBi / 2, my0 + mfNi / 2, 270, ft0);
 			// s
-			aboveA = (mfNi - mfsp) / 2 + mtxtht /2 ;    // overA=1
-			float angle = 180f;   // overA=1
-			drawDim(msg, aboveA, mx0 + mfsg / 2, my0 - mfsp / 2, angle, arrow_fx);  // left hole
-			aboveA = (mfBi - mfsg) / 2 + mtxtht / 2;   // overA=1
-			angle = 90f;		// overA=1
-			drawDim(msp, aboveA, mx0 - mfsg / 2, my0 - mfsp / 2, angle, arrow_fx);   // top hole
+			dhdim = (mfNi - mfsp) / 2 + mtxtht /2 ;
+			float angle = 180f;
+			drawDim(msg, dhdim, mx0 + mfsg / 2, my0 - mfsp / 2, angle, ft0);  // left hole
+			dhdim = (mfBi - mfsg) / 2 + mtxtht / 2;
+			angle = 90f;
+			drawDim(msp, dhdim, mx0 - mfsg / 2, my0 - mfsp / 2, angle, ft0);   // top hole
 			return mbitmap_final;
 		}
 	}

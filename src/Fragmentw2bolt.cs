@@ -187,8 +187,8 @@ namespace steeldesign
 			// drawn and the previous image stays on screen.
 			DisplayMetricQty displayQty = new DisplayMetricQty(Activity);
 
-			int bitwidth = (int)displayQty.aWidth;
-			int bitheight = (int)displayQty.aHeight;
+			int bitwidth = displayQty.aWidth;
+			int bitheight = displayQty.aHeight;
 
 			Bitmap bitmap = Bitmap.CreateBitmap(bitwidth, bitheight, Bitmap.Config.Argb8888);
 
@@ -223,8 +223,7 @@ namespace steeldesign
 				// querying the database.
 				if ( sscmbo.Count > 0 )
 				{
-					string ssec = sscmbo.SelectedItem.ToString();
-					return ssec;
+					return sscmbo.SelectedItem.ToString();
 				}
 				else
 				{

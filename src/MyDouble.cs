@@ -122,11 +122,6 @@ namespace steeldesign
             return b.v > a.v ? b : a;
         }
 
-        public static MyDouble NegOf(MyDouble a)
-        {
-            return new MyDouble(-a.mValue, a.mUnit);
-        }
-
         public override string ToString()
         {
             var field = typeof(Unit).GetField(mUnit.ToString());
