@@ -163,8 +163,8 @@ namespace steeldesign
         }
         public MyDouble TpThinPlate { get { return new MyDouble(_thinplate, Unit.mm); } }
         public MyDouble BoltDiaThinPlate { get { return new MyDouble(_bolt_max, Unit.mm); } }
-        public List<string> ThickPlDesignWarnings { get { return _warnings_thickpl; ; } }
-        public List<string> ThinPlDesignWarnings { get { return _warnings_thinpl; ; } }
+        public List<string> ThickPlDesignWarnings { get { return _warnings_thickpl; } }
+        public List<string> ThinPlDesignWarnings { get { return _warnings_thinpl; } }
 
         // commonly called this.Yline, given them as in the literature
         public double Yp

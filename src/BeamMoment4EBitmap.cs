@@ -228,8 +228,8 @@ namespace steeldesign
 
             Paint paint_text = new Paint(mpaint);
             paint_text.TextSize = txtsize;
-            paint_text.TextAlign = global::Android.Graphics.Paint.Align.Center;
-            paint_text.SetStyle(global::Android.Graphics.Paint.Style.Fill);
+            paint_text.TextAlign = Paint.Align.Center;
+            paint_text.SetStyle(Paint.Style.Fill);
 
             String txt;
             // SI values are shown as whole numbers. Other units are shown to two decimals.

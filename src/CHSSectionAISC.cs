@@ -174,16 +174,14 @@ namespace steeldesign
 
             double Fcr; //critical inelastic buckling stress
 
-            double Q = Qa;
-
             // Same curve, with Fy scaled by the reduction factor Q.
-            if (lx > 4.71* Math.Sqrt(mE/(Q*mFy.v)))
+            if (lx > 4.71* Math.Sqrt(mE/(Qa*mFy.v)))
             {
                 Fcr = 0.877 * Fe;
             }
             else
             {
-                Fcr = Math.Pow(0.658, mFy.v * Q / Fe) * mFy.v * Q;
+                Fcr = Math.Pow(0.658, mFy.v * Qa / Fe) * mFy.v * Qa;
             }
 
             //Nominal Compressive Strength
@@ -251,8 +249,8 @@ namespace steeldesign
             // Axial demand and capacity are given a common sign: in tension both are flipped
             // positive and the net-section tension capacity, with shear lag and slots, is used as
             // the denominator.
-            double My = Pu;
-            double Py;
+            double Pr = Pu;
+            double Pc;
 
             if (Pu < 0)
             {
@@ -260,8 +258,8 @@ namespace steeldesign
 
                 mphiPnc = new MyDouble();
 
-                Py = mphiPnt.v;
-                My = -Pu;
+                Pc = mphiPnt.v;
+                Pr = -Pu;
             }
             else
             {
@@ -270,13 +268,13 @@ namespace steeldesign
 
                 if (mlamda > mlamda_r_axial)
                 {
-                    Py = 0.9 * Pn_flexBuckling_withSlenderElements(Lx, getQa());
-                    mphiPnc = new MyDouble(Py, Unit.N);
+                    Pc = 0.9 * Pn_flexBuckling_withSlenderElements(Lx, getQa());
+                    mphiPnc = new MyDouble(Pc, Unit.N);
                 }
                 else
                 {
-                    Py = 0.9 * Pn_flexBuckling_noSlenderElements(Lx);
-                    mphiPnc = new MyDouble(Py, Unit.N);
+                    Pc = 0.9 * Pn_flexBuckling_noSlenderElements(Lx);
+                    mphiPnc = new MyDouble(Pc, Unit.N);
                 }
             }
 
@@ -289,13 +287,13 @@ namespace steeldesign
 
             // H1-1 interaction: below Pr/Pc = 0.2 the axial term is halved; above it the moment
             // term carries 8/9. Example: Pr/Pc 0.5 and Mu/Mc 0.3 give 0.5 + 0.267 = 0.767.
-            if ((My / Py) < 0.2)
+            if ((Pr / Pc) < 0.2)
             {
-                return My / 2 / Py + Mu / (Mx);
+                return Pr / 2 / Pc + Mu / (Mx);
             }
             else
             {
-                return My / Py + (8.0 / 9) * (Mu / (Mx));
+                return Pr / Pc + (8.0 / 9) * (Mu / (Mx));
             }
         }
         #endregion

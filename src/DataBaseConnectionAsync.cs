@@ -40,25 +40,23 @@ namespace steeldesign
 		/// </summary>
 		public Shape QuerySectionPropertiesAsync(string cc, string sectype, string shapename)
 		{
-			var list2 = new List<string>();
-
 			var query = Table<Shape>().Where(s => s.country_code.Equals(cc))
 										.Where(s => s.shape_type.Equals(sectype))
 										.Where(s => s.shape_name.Equals(shapename));
-			var keyValues = new Shape();
-			foreach (var kvp in query.ToListAsync().Result)
+			var s1 = new Shape();
+			foreach (var s in query.ToListAsync().Result)
 			{
-				keyValues.shape_name = kvp.shape_name;
-				keyValues.D = kvp.D;
-				keyValues.Bt = kvp.Bt;
-				keyValues.Bb = kvp.Bb;
-				keyValues.Tt = kvp.Tt;
-				keyValues.Tb = kvp.Tb;
-				keyValues.Tw = kvp.Tw;
-				keyValues.Rr = kvp.Rr;
-				keyValues.unit = kvp.unit;
+				s1.shape_name = s.shape_name;
+				s1.D = s.D;
+				s1.Bt = s.Bt;
+				s1.Bb = s.Bb;
+				s1.Tt = s.Tt;
+				s1.Tb = s.Tb;
+				s1.Tw = s.Tw;
+				s1.Rr = s.Rr;
+				s1.unit = s.unit;
 			}
-			return keyValues;
+			return s1;
 
 		}
 		public void Addshape(Shape shape)

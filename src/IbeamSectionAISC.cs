@@ -75,8 +75,6 @@ namespace steeldesign
 		}
 
         public IbeamSectionAISC(string sname, MyDouble dt, MyDouble bft, MyDouble twt, MyDouble tft, MyDouble rrt, MyDouble Fy){
-            IbeamSectionAISC shape = new IbeamSectionAISC();
-
             shapeName = sname;
             d = dt;
             bf = bft;
@@ -204,9 +202,9 @@ namespace steeldesign
             
             // Passing Q = 1 gives the buckling stress, which is then used as the stress that sets
             // the effective web width.
-            double Pu = Pn_flexBuckling_withSlenderElements(Lx, Ly, 1, 1) / A.v;
+            double Fcr = Pn_flexBuckling_withSlenderElements(Lx, Ly, 1, 1) / A.v;
             double lamda = h / tw.v;
-            double root_EFy = Math.Sqrt(mE.v / Pu);
+            double root_EFy = Math.Sqrt(mE.v / Fcr);
             if (lamda < 1.49 * root_EFy){
                 return 1;
             } else {

@@ -259,13 +259,11 @@ namespace steeldesign{
 		double getQa(double Lx, double Ly){
 			//for slender web sections
 
-			double Ae = Pn_flexBuckling_withSlenderElements (Lx, Ly, 1, 1) / A.v; //critical stress
-			double hw = h;
-			double rtw = this.tw.v;
+			double Fcr = Pn_flexBuckling_withSlenderElements (Lx, Ly, 1, 1) / A.v; //critical stress
           
-			double hwtw = hw/rtw;
+			double hwtw = h/tw.v;
 
-			double root_EbyFcr = Math.Sqrt(mE.v/Ae);
+			double root_EbyFcr = Math.Sqrt(mE.v/Fcr);
 
 			if(hwtw < 1.49*root_EbyFcr){
 				 return 1.0;
@@ -273,17 +271,17 @@ namespace steeldesign{
 
 			// Effective web width. When it is at least the clear web height, the web is fully
 			// effective and Qa = 1.
-			double bedound = 1.92*rtw*root_EbyFcr*(1.0-0.34/hwtw*root_EbyFcr);
-			if (bedound > hw)
+			double be = 1.92*tw.v*root_EbyFcr*(1.0-0.34/hwtw*root_EbyFcr);
+			if (be > h)
 				return 1.0d;
 			
-			double lessoneAflange = 2.0d*bf.v*tf.v;
-			double lessoneAwebedges = rtw * (bedound + 2.0 * rr.v);
-			double lessoneflngfillt = 2.0 * rr.v * rr.v*(1.0 - Math.PI / 4.0);
+			double Aflange = 2.0d*bf.v*tf.v;
+			double Awebedges = tw.v * (be + 2.0 * rr.v);
+			double Afillets = 2.0 * rr.v * rr.v*(1.0 - Math.PI / 4.0);
 
 			// The effective area is flanges plus the effective web, the web beside the fillets and
 			// the fillet corners, as a fraction of the gross area.
-			return  (lessoneAflange + lessoneAwebedges + lessoneflngfillt)/ A.v;
+			return  (Aflange + Awebedges + Afillets)/ A.v;
 
 			
 		}
@@ -302,8 +300,7 @@ namespace steeldesign{
 
 			double Lp = 1.76 * ry.v * mroot_EFy;
 			//refer to table 7-11, section 7 of ASD spec
-			double mySq = ho / 2 * Math.Sqrt (Iy.v / Cw);
-			double xi = J * mySq / Sx.v / ho;
+			double xi = J * c / Sx.v / ho;
 			double Lr = 1.95 * rts * mE.v / (.7 * mFy.v) *
 				Math.Sqrt (xi + Math.Sqrt (Math.Pow (xi, 2) + 6.76 * Math.Pow (.7 * mFy.v / mE.v, 2)));
 			double Mcr = Cb * Math.PI * Math.PI * mE.v * Math.Sqrt (.078 * xi * Math.Pow (Lb / rts, 2) + 1) / Math.Pow ((Lb / rts), 2);

@@ -226,19 +226,19 @@ namespace steeldesign
             double AreaEffectiveAdjust_f;
             double area_flange; //final value to use later for section properties
             sigtm = mFy;
-            double loop2 = sigtm + 2;
+            double sigtNext = sigtm + 2;
             // Qa only keeps 0.1 if the loop body never runs. The start values above make it run at
             // least once.
             Qa = 0.1;
-            // Fixed-point loop: loop2 starts 2 MPa above Fy so the first pass runs. Each pass sets
-            // the effective widths at stress loop2, then takes the buckling stress on that
-            // effective area as the next loop2. It stops when two passes agree within 0.01
+            // Fixed-point loop: sigtNext starts 2 MPa above Fy so the first pass runs. Each pass sets
+            // the effective widths at stress sigtNext, then takes the buckling stress on that
+            // effective area as the next sigtNext. It stops when two passes agree within 0.01
             // percent. No iteration cap exists, so a sequence that does not settle keeps looping.
-            while (Math.Abs(sigtm - loop2) / sigtm > 0.0001)
+            while (Math.Abs(sigtm - sigtNext) / sigtm > 0.0001)
             {
                 // Effective widths are taken at the current trial stress, not at Fy. A lower
                 // stress gives less reduction.
-                double root_EFY1 = Math.Sqrt(mE / loop2);
+                double root_EFY1 = Math.Sqrt(mE / sigtNext);
                 if (t_dn < 1.4 * root_EFY1)
                 {
                     AreaEffectiveAdjust_w = 0;    //min width of slender field within corners
@@ -284,11 +284,11 @@ namespace steeldesign
                 double areaTotal;
                 areaTotal = Ag.v - (area_web + area_flange); //effective area
                 Qa = areaTotal / Ag.v;
-                sigtm = loop2;
+                sigtm = sigtNext;
                 // Qs is passed as 1, and dividing by areaTotal turns the capacity into a stress
                 // for the next pass.
                 phi_Pn_flexBuckling = Pn_flexBuckling_withSlenderElements(Lx, Ly, 1, Qa) / areaTotal; //recalc with effective section properties
-                loop2 = phi_Pn_flexBuckling;
+                sigtNext = phi_Pn_flexBuckling;
             }
 
             return Qa;
@@ -411,12 +411,12 @@ namespace steeldesign
                 double limitoutside;
 
                 double limitinside;
-                double XfyEIc;
+                double Mnxx;
 
                 double flangeLimit = mFy * Zx.v;
                 if (isFlangeCompactFlexure(l, t.v))  //flange
                 {
-                    XfyEIc = flangeLimit;
+                    Mnxx = flangeLimit;
                 }
                 else
                 {
@@ -438,25 +438,25 @@ namespace steeldesign
                                                   Math.Pow(yc + rr - H.v - cornerCentroid(rr_in), 2)) / 2;
 
                         double Ifc = I_flat + I_walls + I_corners_outer - I_corners_inner;
-                        XfyEIc = mFy * (2 * Ifc / H.v);
+                        Mnxx = mFy * (2 * Ifc / H.v);
                     }
                     else
                     {
                         limitinside = mFy * Sx.v;
                         limitoutside = flangeLimit;
-                        XfyEIc = Math.Min(limitoutside, limitoutside - ((limitoutside - limitinside) * ((3.57 * t_df * root_FY_E) - 4))); //A4.8.4.3
+                        Mnxx = Math.Min(limitoutside, limitoutside - ((limitoutside - limitinside) * ((3.57 * t_df * root_FY_E) - 4))); //A4.8.4.3
                     }
                 }
                 //web in compression
                 if (isWebCompactFlexure(w, t.v))
                 {
-                    return Math.Min(XfyEIc, flangeLimit);
+                    return Math.Min(Mnxx, flangeLimit);
                 }
                 else
                 {
                     limitoutside = flangeLimit;
                     limitinside = mFy * Sx.v;
-                    return Math.Min(XfyEIc, Math.Min(limitoutside, limitoutside - ((limitoutside - limitinside) * ((0.305 * (w / t.v) * root_FY_E) - 0.738))));    //A4.8.5.1
+                    return Math.Min(Mnxx, Math.Min(limitoutside, limitoutside - ((limitoutside - limitinside) * ((0.305 * (w / t.v) * root_FY_E) - 0.738))));    //A4.8.5.1
                 }
             }
         }
