@@ -123,17 +123,6 @@ namespace steeldesign
             return new MyDouble(result, Unit.N);
         }
 
-        //gross tension capacity
-        public MyDouble phiPntGross
-        {
-            get
-            {
-                //dont apply area correction on net area
-                double result = Math.Min(0.9 * mFy.v * A.v, 0.75 * mFu.v * A.v);
-
-                return new MyDouble(result, Unit.N);
-            }
-        }
 
         //flexural buckling
         double Pn_flexBuckling_noSlenderElements(double Lx)

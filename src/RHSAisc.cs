@@ -141,12 +141,6 @@ namespace steeldesign
             return Math.Min((Ag.v * 0.9 * mFy), (0.75 * mFu * c * (Ag.v - (2 * tslot * t.v))));
         }
 
-        public double phiPntGross(double Fy, double Fu)
-        {
-            // This is gross tension with no shear lag or slot.
-            return Math.Min((Ag.v * 0.9 * Fy), (0.75 * Fu * Ag.v));
-        }
-
         /// <summary>
         /// Pn: Nominal flexural buckling capacity
         /// Calculate member capacity for non-slender elements
